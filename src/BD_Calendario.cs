@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using Obj_Produccion;
-using Obj_Produccion.Listados;
+using static Obj_Produccion.Listados;
 using Util;
 
 namespace Produccion

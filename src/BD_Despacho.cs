@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Obj_Produccion;
 using Util;
-using Obj_Produccion.Listados;
+using static Obj_Produccion.Listados;
 
 namespace Produccion
 {

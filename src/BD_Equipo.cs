@@ -1,5 +1,5 @@
 using Obj_Produccion;
-using Obj_Produccion.Listados;
+using static Obj_Produccion.Listados;
 using System;
 using System.Data;
 using System.Data.SqlClient;

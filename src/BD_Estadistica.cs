@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 
 using Util;
 using Obj_Produccion;
-using Obj_Produccion.Listados;
+using static Obj_Produccion.Listados;
 using System.Collections.Generic;
 using Excepciones = Util.S_Excepcion;
 

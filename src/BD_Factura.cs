@@ -6,7 +6,7 @@ namespace Produccion
     using System.Data.SqlClient;
     using System.Linq;
     using Obj_Produccion;
-    using Obj_Produccion.Listados;
+    using static Obj_Produccion.Listados;
     using Util;
 
     internal class BD_Factura

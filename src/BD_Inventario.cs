@@ -102,7 +102,7 @@ namespace Produccion
                 S_ConexionBD.getConexion());
         }
 
-        internal DataTable getUltimosInventarios(Obj_Compras.Obj_Tiempo t, string codigosBodegas)
+        internal DataTable getUltimosInventarios(Obj_Produccion.Obj_Tiempo t, string codigosBodegas)
         {
             string query = " execute as user='app_reader' "+
                     " select [Código Material], [Código Derivado], Producto, Mes, Año, [Código Bodega], Bodega, convert(decimal(10,3), sum(Saldo*[Tamaño Granel])) as [Saldo Granel] from Compras.dbo.getUltimoInventario "+

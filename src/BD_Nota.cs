@@ -6,7 +6,7 @@ using System.Linq;
 using Util;
 using Obj_Produccion;
 using SqlTrans = System.Data.SqlClient.SqlTransaction;
-using Obj_Produccion.Listados;
+using static Obj_Produccion.Listados;
 namespace Produccion
 {
     public class BD_Nota

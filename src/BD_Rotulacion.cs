@@ -1,4 +1,3 @@
-using Obj_Compras;
 using Obj_Produccion;
 using System;
 using System.Data;

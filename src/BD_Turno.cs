@@ -4,7 +4,7 @@ using System.Data;
 namespace Produccion {
     using System.Data.SqlClient;
     using Obj_Produccion;
-    using Obj_Produccion.Listados;
+    using static Obj_Produccion.Listados;
     using Util;
 
     public class BD_Turno

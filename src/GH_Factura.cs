@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Obj_Produccion;
 using Util;
 using dte;
-using Obj_Compras;
 
 namespace Produccion {
     public class GH_Factura {

@@ -1342,7 +1342,7 @@ namespace Produccion
                 // 2. Si no está en memoria, consultar la base de datos
                 if (encontrado == null)
                 {
-                    System.Data.DataTable dtBD = new Obj_Produccion.BD_Inventario().getIngresoProductoTerminado(
+                    System.Data.DataTable dtBD = new BD_Inventario().getIngresoProductoTerminado(
                         codIngreso.ToString(),
                         "[Código Ingreso]",
                         string.Empty,
@@ -1558,7 +1558,7 @@ namespace Produccion
 
                 despacho.PackingList = new List<Obj_Produccion.Obj_PackingList>() { packingListObjetivo };
 
-                new Obj_Produccion.BD_Despacho().SetDespacho(despacho, Listados.Opciones.AsociarPedidosAPackingList);
+                new BD_Despacho().SetDespacho(despacho, Listados.Opciones.AsociarPedidosAPackingList);
             }
 
             // ==========================================

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using SIC;
 using Util;
 using Obj_Produccion;
-using Obj_Compras;
 using System.Drawing.Printing;
 
 namespace Produccion

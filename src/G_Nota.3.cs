@@ -1,6 +1,5 @@
 using Obj_Produccion;
-using Obj_Produccion.Listados;
-using Microsoft.Reporting.WinForms;
+using static Obj_Produccion.Listados;
 using System;
 using System.Collections.Generic;
 using System.Data;

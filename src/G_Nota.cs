@@ -22,7 +22,7 @@ namespace Produccion
 
                 dataGridView_documentosDisponibles.Columns["Código Documento"].Visible = false;
                 dataGridView_documentosDisponibles.Columns["Empresa Emisora"].Visible = false;
-                dataGridView_documentosDisponibles.Columns["Código CLiente"].Visible = false;
+                dataGridView_documentosDisponibles.Columns["Código Cliente"].Visible = false;
                 dataGridView_documentosDisponibles.Columns["Cliente"].Visible = false;
                 dataGridView_documentosDisponibles.Columns["Giro Cliente"].Visible = false;
                 dataGridView_documentosDisponibles.Columns["Teléfono Cliente"].Visible = false;

@@ -3,7 +3,7 @@ using System.Data;
 using System.Globalization;
 using Util;
 
-namespace Produccion
+namespace Obj_Produccion
 {
     public class Obj_Pedido
     {
@@ -13,6 +13,7 @@ namespace Produccion
 
         private object COD_PEDIDO, CANTIDAD, FECHA_CONSUMO, FECHA_DESPACHO,
                       FECHA_ESTIMADA_PRODUCCION, VIGENTE, PRECIO_LISTA;
+        private object _CodFormato, _RSCliente, _PuntoConsumo, _AdicionalNumero, _OrdenCompra;
 
         #endregion
 
@@ -294,6 +295,17 @@ namespace Produccion
                         }
             }
         }
+        public Object CodFormato
+        {
+            get { return _CodFormato ?? DBNull.Value; }
+            set { Obj_Producto p = new Obj_Producto(); p.CodFormato = value; _CodFormato = p.CodFormato; }
+        }
+        /// <summary>Razón social del cliente del pedido (importación de pedidos).</summary>
+        public Object RSCliente { get { return _RSCliente ?? DBNull.Value; } set { _RSCliente = Obj_Valor.Texto(value); } }
+        /// <summary>Nombre del punto de consumo del pedido (importación de pedidos).</summary>
+        public Object PuntoConsumo { get { return _PuntoConsumo ?? DBNull.Value; } set { _PuntoConsumo = Obj_Valor.Texto(value); } }
+        public Object AdicionalNumero { get { return _AdicionalNumero ?? DBNull.Value; } set { _AdicionalNumero = Obj_Valor.Texto(value); } }
+        public Object OrdenCompra { get { return _OrdenCompra ?? DBNull.Value; } set { _OrdenCompra = Obj_Valor.Texto(value); } }
         #endregion
 
         #region metodos internos

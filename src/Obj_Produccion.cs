@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace Produccion
+namespace Obj_Produccion
 {
     public class Obj_Produccion
     {
@@ -29,6 +29,7 @@ namespace Produccion
         private Object _FechaConsumo = null;
         private Object _BatchNumero = null;
         private Object _Contramuestra = null;
+        private Object _NumeroSemana, _Anio, _CodProducto;
 
         private string separador = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
 
@@ -669,6 +670,24 @@ namespace Produccion
                 pedido.FechaConsumo = value;
                 this._FechaConsumo = pedido.FechaConsumo;
             }
+        }
+
+        public Object NumeroSemana
+        {
+            get { return _NumeroSemana ?? DBNull.Value; }
+            set { Obj_Tiempo t = new Obj_Tiempo(); t.NumeroSemana = value; _NumeroSemana = t.NumeroSemana; }
+        }
+
+        public Object Anio
+        {
+            get { return _Anio ?? DBNull.Value; }
+            set { Obj_Tiempo t = new Obj_Tiempo(); t.Anio = value; _Anio = t.Anio; }
+        }
+
+        public Object CodProducto
+        {
+            get { return _CodProducto ?? DBNull.Value; }
+            set { Obj_Producto p = new Obj_Producto(); p.CodProducto = value; _CodProducto = p.CodProducto; }
         }
 
         #endregion

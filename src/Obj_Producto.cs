@@ -1,11 +1,11 @@
 using System;
 using Util;
+using Produccion;
 using System.Text.RegularExpressions;
-using Listados;
+using static Obj_Produccion.Listados;
 using System.Globalization;
-using Mercaderia;
 
-namespace Produccion
+namespace Obj_Produccion
 {
     public class Obj_Producto
     {

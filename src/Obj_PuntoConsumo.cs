@@ -1,6 +1,6 @@
 using System;
 
-namespace Produccion
+namespace Obj_Produccion
 {
     public class Obj_PuntoConsumo
     {
@@ -11,6 +11,7 @@ namespace Produccion
         private Object COMUNA;
         private Object OBSERVACION;
         private Object VIGENTE;
+        private Object _Retiro, _IDPuntoCliente, _DiasMargenVencimientoConsumo;
 
         private Object _CodPunto = null;
 
@@ -199,6 +200,18 @@ namespace Produccion
                     }
                 }
             }
+        }
+
+        /// <summary>El cliente retira en planta.</summary>
+        public Object Retiro { get { return _Retiro ?? false; } set { _Retiro = Obj_Valor.Booleano(value, "retiro"); } }
+
+        /// <summary>Identificación que da el cliente al punto de consumo.</summary>
+        public Object IDPuntoCliente { get { return _IDPuntoCliente ?? DBNull.Value; } set { _IDPuntoCliente = Obj_Valor.Texto(value); } }
+
+        public Object DiasMargenVencimientoConsumo
+        {
+            get { return _DiasMargenVencimientoConsumo ?? DBNull.Value; }
+            set { _DiasMargenVencimientoConsumo = Obj_Valor.Entero(value, "días de margen entre vencimiento y consumo"); }
         }
 
         #endregion

@@ -1,6 +1,6 @@
 using System;
 
-namespace Produccion
+namespace Obj_Produccion
 {
     public class Obj_Receta
     {

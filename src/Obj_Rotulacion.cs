@@ -1,6 +1,6 @@
 using System;
 
-namespace Produccion
+namespace Obj_Produccion
 {
     public class Obj_Rotulacion
     {
@@ -32,6 +32,7 @@ namespace Produccion
         private  object _ProductoCongelado;
         private  object _FechaCongelacion;
         private  object _DuracionCongelado;
+        private  object _NombreChofer, _Patente, _CantidadMuestreada, _UnidadMedidaMuestra, _Evaluacion, _Verificacion;
         string separador = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
         bool permiteValoresVacios = false;
 
@@ -1089,6 +1090,16 @@ namespace Produccion
                 }
             }
         }
+        public object NombreChofer { get { return _NombreChofer ?? DBNull.Value; } set { _NombreChofer = Obj_Valor.Texto(value); } }
+        public object Patente { get { return _Patente ?? DBNull.Value; } set { _Patente = Obj_Valor.Texto(value); } }
+        public object CantidadMuestreada
+        {
+            get { return _CantidadMuestreada ?? DBNull.Value; }
+            set { _CantidadMuestreada = Obj_Valor.Numero(value, "cantidad muestreada"); }
+        }
+        public object UnidadMedidaMuestra { get { return _UnidadMedidaMuestra ?? DBNull.Value; } set { _UnidadMedidaMuestra = Obj_Valor.Texto(value); } }
+        public object Evaluacion { get { return _Evaluacion ?? DBNull.Value; } set { _Evaluacion = Obj_Valor.Numero(value, "evaluación"); } }
+        public object Verificacion { get { return _Verificacion ?? false; } set { _Verificacion = Obj_Valor.Booleano(value, "verificación"); } }
         public object Vigente
         {
             get

@@ -2,7 +2,7 @@ using System;
 using System.Data.SqlClient;
 using Util;
 
-namespace Produccion
+namespace Obj_Produccion
 {
     public class Obj_Trazabilidad
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Data.SqlClient;
 
-namespace Produccion
+namespace Obj_Produccion
 {
     public class Obj_Turno
     {        

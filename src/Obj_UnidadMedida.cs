@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using Util;
 
-namespace Produccion
+namespace Obj_Produccion
 {
     public class Obj_UnidadMedida
     {

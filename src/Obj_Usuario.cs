@@ -3,7 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 
-namespace Produccion
+namespace Obj_Produccion
 {
     public class Obj_Usuario
     {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using System.Drawing.Text;
-using SIC;
 using Obj_Produccion;
 using Util;
 namespace Produccion
@@ -69,8 +68,9 @@ namespace Produccion
             return resultado;
         }
 
-        public void Preliminar(DataTable detalle, String equipos, String filtroColumna, IWin32Window win)
+        public void Preliminar(DataTable detalle, String equipos, String filtroColumna, IWin32Window win, Obj_Tiempo ti = null)
         {
+            this.ti = ti;
             this.detalle = detalle;
             cantidad_registros = detalle.Rows.Count;
             this.equipos = equipos;

@@ -6,7 +6,6 @@ using System.Drawing.Printing;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Obj_Produccion;
-using Obj_Compras;
 using Util;
 
 namespace Produccion
@@ -16,7 +15,7 @@ namespace Produccion
         #region Propiedades
         //Objetos Locales
         PrintDocument printDoc = new PrintDocument();
-        PaperSize papel = new PaperSize();
+        PaperSize papel = new PaperSize("Carta", 850, 1100);
         PageSettings pgSettings = new PageSettings();
         Font fuente14B = new Font("Microsoft Sans Serif", 14, FontStyle.Bold);
         Font fuente10 = new Font("Microsoft Sans Serif", 10);

@@ -5,7 +5,6 @@ using System.Drawing.Printing;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Obj_Produccion;
-using Obj_Compras;
 
 namespace Produccion
 {

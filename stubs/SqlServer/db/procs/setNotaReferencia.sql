@@ -1,0 +1,3 @@
+-- BD_Nota.setNota: one document the note refers to.
+INSERT INTO nota_referencia VALUES (@COD_NOTA, @COD_FACTURA, @COD_NOTA_REFERENCIA, @COD_REFERENCIA_SII, @TIPODT_REF, @FOLIO_REF, @FECHA_REF,
+ @RAZON_REF, @NOMBRE_ARCHIVO, @ARCHIVO);
