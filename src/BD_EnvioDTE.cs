@@ -69,10 +69,13 @@ namespace Produccion
             return token.SelectSingleNode("//TOKEN")?.InnerText ?? throw new Exception("El SII no entregó el token: " + token.SelectSingleNode("//GLOSA")?.InnerText);
         }
 
-        /// <summary>Envía al correo de intercambio del cliente el EnvioDTE y los PDF de sus documentos, con copia al emisor si se pide.</summary>
+        /// <summary>
+        /// Envía al correo de intercambio del cliente el EnvioDTE y los PDF de sus documentos, con copia al emisor si se pide.
+        /// Se llama en segundo plano: usa la segunda conexión.
+        /// </summary>
         internal async Task notificarCliente(Obj_EnvioDTE e, bool copiaEmisor)
         {
-            SqlCommand cmd = new SqlCommand("select * from dbo.getCorreoDTE where [Rut Empresa] = @RUT", S_ConexionBD.getConexion());
+            SqlCommand cmd = new SqlCommand("select * from dbo.getCorreoDTE where [Rut Empresa] = @RUT", S_ConexionBD.getConexion2());
             cmd.Parameters.Add("@RUT", SqlDbType.VarChar).Value = e.RutEmisor;
             DataTable c = ConsultaBD.GetTabla(cmd);
             if (c.Rows.Count < 1) throw new Exception("No se encuentra la configuración del correo de la empresa emisora.");

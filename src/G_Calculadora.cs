@@ -44,7 +44,7 @@ namespace Produccion
             dataGridView_formatos.Columns["DGVTamano"].ReadOnly = true;
             dataGridView_formatos.Columns["DGVKilos"].ReadOnly = true;
             foreach (Obj_Producto p in formatos)
-                dataGridView_formatos.Rows.Add(p.Formato, p.Tamano + " " + p.UnidadMedida, string.Empty, string.Empty);
+                dataGridView_formatos.Rows.Add(p.Formato, string.Format("{0:0.###} {1}", p.Tamano, p.UnidadMedida), string.Empty, string.Empty);
             dataGridView_formatos.CellEndEdit += (s, e) => calcular();
 
             FlowLayoutPanel pie = new FlowLayoutPanel() { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft };

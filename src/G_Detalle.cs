@@ -35,8 +35,7 @@ namespace Produccion
                 }
 
             TabControl pestanas = new TabControl { Dock = DockStyle.Fill };
-            agregar(pestanas, dgv1, titulo1, ajustar1);
-            agregar(pestanas, dgv2, titulo2, ajustar2);
+            Action restaurar1 = agregar(pestanas, dgv1, titulo1, ajustar1), restaurar2 = agregar(pestanas, dgv2, titulo2, ajustar2);
             if (pestana >= 0 && pestana < pestanas.TabCount)
                 pestanas.SelectedIndex = pestana;
 
@@ -46,36 +45,38 @@ namespace Produccion
             Controls.Add(division);
             Controls.Add(new Label { Text = subtitulo, Dock = DockStyle.Top, Height = 32, Font = new Font(Font.FontFamily, 11, FontStyle.Bold),
                 TextAlign = ContentAlignment.MiddleLeft, Padding = new Padding(6, 0, 0, 0) });
-            Load += (s, e) => division.SplitterDistance = pestanas.TabCount == 0 ? division.Height : division.Height * 2 / 5;
+            Load += (s, e) =>
+            {
+                restaurar1();
+                restaurar2();
+                division.SplitterDistance = pestanas.TabCount == 0 ? division.Height : division.Height * 2 / 5;
+            };
         }
 
         /// <summary>
-        /// Pone la grilla en su pestaña conservando las columnas que su creador ocultó u ordenó.
+        /// Pone la grilla en su pestaña; devuelve cómo volver a ocultar y ordenar sus columnas como lo dejó su creador
+        /// (Mono las genera de nuevo al crear la ventana de la grilla en su nuevo lugar).
         /// </summary>
-        private static void agregar(TabControl pestanas, DataGridView dgv, string titulo, bool ajustar)
+        private static Action agregar(TabControl pestanas, DataGridView dgv, string titulo, bool ajustar)
         {
-            if (dgv == null) return;
-            bool[] visible = new bool[dgv.Columns.Count];
-            int[] orden = new int[dgv.Columns.Count];
-            string[] formato = new string[dgv.Columns.Count];
-            foreach (DataGridViewColumn c in dgv.Columns)
-            {
-                visible[c.Index] = c.Visible;
-                orden[c.Index] = c.DisplayIndex;
-                formato[c.Index] = c.DefaultCellStyle.Format;
-            }
+            if (dgv == null) return () => { };
+            DataGridViewColumn[] columnas = dgv.Columns.Cast<DataGridViewColumn>().ToArray();
             TabPage pagina = new TabPage(titulo);
             dgv.Dock = DockStyle.Fill;
             dgv.AutoSizeColumnsMode = ajustar ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.AllCells;
             pagina.Controls.Add(dgv);
             pestanas.TabPages.Add(pagina);
-            for (int i = 0; i < visible.Length && i < dgv.Columns.Count; i++)
+            return () =>
             {
-                dgv.Columns[i].Visible = visible[i];
-                dgv.Columns[i].DefaultCellStyle.Format = formato[i];
-            }
-            foreach (int i in Enumerable.Range(0, Math.Min(orden.Length, dgv.Columns.Count)).OrderBy(i => orden[i]))
-                dgv.Columns[i].DisplayIndex = orden[i];
+                IntPtr h = dgv.Handle;
+                foreach (DataGridViewColumn c in columnas.OrderBy(c => c.DisplayIndex))
+                    if (dgv.Columns.Contains(c.Name) && dgv.Columns[c.Name] != c)
+                    {
+                        dgv.Columns[c.Name].Visible = c.Visible;
+                        dgv.Columns[c.Name].DefaultCellStyle.Format = c.DefaultCellStyle.Format;
+                        dgv.Columns[c.Name].DisplayIndex = Math.Min(c.DisplayIndex, dgv.Columns.Count - 1);
+                    }
+            };
         }
     }
 }

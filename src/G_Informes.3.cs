@@ -106,6 +106,7 @@ namespace Produccion
             dt.Columns.Add("Retiro", typeof(bool));
             dt.Columns.Add("Productos", typeof(int));
             dt.Columns.Add("Total Kilos", typeof(decimal));
+            if (conv == null) conv = new BD_UnidadMedida().getConversiones();
             foreach (DataGridViewRow dgvr in dataGridView_detalleDespacho.Rows)
             {
                 string cod = dgvr.Cells["DGVDCodPedido"].Value.ToString();
@@ -127,7 +128,7 @@ namespace Produccion
                     dt.Rows.Add(dr);
                 }
                 dr["Productos"] = (int)dr["Productos"] + 1;
-                dr["Total Kilos"] = (decimal)dr["Total Kilos"] + (decimal)dgvr.Cells["DGVDTotal"].Value;
+                dr["Total Kilos"] = (decimal)dr["Total Kilos"] + kilos(dgvr);
             }
             // SI EL USUARIO ORDENÓ LA GRILLA, EL RESUMEN VUELVE AL ORDEN POR CLIENTE Y PUNTO
             if (hasBeenSorted)
@@ -145,7 +146,8 @@ namespace Produccion
         {
             DataTable dt = new DataTable();
             foreach (string col in new[] { "Código Pedido", "Código Formato", "Código SKU Cliente", "Producto", "Unidad Medida", "Fecha Est. Producción", "Número Producto" }) dt.Columns.Add(col);
-            foreach (string col in new[] { "Tamaño", "Cantidad", "Total" }) dt.Columns.Add(col, typeof(decimal));
+            foreach (string col in new[] { "Tamaño", "Cantidad", "Total", "Kilos" }) dt.Columns.Add(col, typeof(decimal));
+            if (conv == null) conv = new BD_UnidadMedida().getConversiones();
             foreach (DataGridViewRow dgvr in dataGridView_detalleDespacho.Rows)
             {
                 if (codigoPedido != string.Empty && dgvr.Cells["DGVDCodPedido"].Value.ToString() != codigoPedido) continue;
@@ -161,9 +163,16 @@ namespace Produccion
                 dr["Tamaño"] = dgvr.Cells["DGVDTamano"].Value;
                 dr["Cantidad"] = dgvr.Cells["DGVDCantidad"].Value;
                 dr["Total"] = dgvr.Cells["DGVDTotal"].Value;
+                dr["Kilos"] = kilos(dgvr);
                 dt.Rows.Add(dr);
             }
             return dt;
+        }
+
+        // KILOS (O LITROS) DE UNA FILA DEL DETALLE DE DESPACHO: CANTIDAD POR EL TAMAÑO A GRANEL DEL FORMATO
+        decimal kilos(DataGridViewRow dgvr)
+        {
+            return decimal.Round((decimal)dgvr.Cells["DGVDCantidad"].Value * Utilidades.GetTamanoGranel(conv, dgvr.Cells["DGVDTamano"].Value.ToString(), dgvr.Cells["DGVDUnidadMedida"].Value.ToString()), 2);
         }
     }
 }

@@ -46,8 +46,10 @@ namespace Produccion
             cargandoDatos = true;
             try
             {
-                // la empresa emisora, sus documentos autorizados que son notas y las listas de códigos
-                empresa = new BD_Empresa().getEmpresas("1", "Facturación Electrónica", true, string.Empty);
+                // la empresa emisora (con todas sus columnas: la nota electrónica lee también [Rut]), sus documentos autorizados
+                // que son notas y las listas de códigos
+                empresa = ConsultaBD.BuscarCualquierColumna("Facturación Electrónica", "1", "Vigente", string.Empty, string.Empty, "getEmpresas",
+                    "Código Empresa", false, S_ConexionBD.getConexion());
                 if (empresa.Rows.Count < 1) throw new Exception("No se encuentra la empresa emisora.");
                 documentosAutorizados = new BD_Empresa().getDocumentosAutorizados(empresa.Rows[0]["Código Empresa"].ToString(), "Código Empresa",
                     " and [Tipo Documento] in (" + string.Join(",", new BD_Util().getCodigosTipoDTnotas()) + ")");

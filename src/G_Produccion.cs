@@ -155,7 +155,7 @@ namespace Produccion
 
         private static void crearVentanas(Control c)
         {
-            IntPtr h = c.Handle;
+            if (c is DataGridView) { IntPtr h = c.Handle; }
             foreach (Control hijo in c.Controls) crearVentanas(hijo);
         }
 
@@ -226,7 +226,8 @@ namespace Produccion
 
         private void seguirProduccion(DataGridView dgv)
         {
-            label_sumaProduccion.Text = "Suma: " + Utilidades.SumarCeldasDataGridView(dgv.SelectedCells, 2)[0];
+            if (dgv == grillaProduccion())
+                label_sumaProduccion.Text = "Suma: " + Utilidades.SumarCeldasDataGridView(dgv.SelectedCells, 2)[0];
             DataRow r = filaDe(dgv.CurrentRow);
             if (!siguiendo && r != null)
                 marcar(dataGridView_totalProduccion, f => dato(f, "DGVTPCodProducto") == r["Código Producto"].ToString());
@@ -486,6 +487,8 @@ namespace Produccion
                 if ((label_diferencia.Visible || label_diferenciaEquipos.Visible) && new S_Excepcion().Pregunta(
                     "La producción tiene diferencias con los pedidos o equipos con sobreproducción (vea Validar).\n¿Desea guardarla de todas formas?", "Guardar producción") != DialogResult.Yes)
                     return;
+                if (((DataTable)dataGridView_produccion.DataSource).Select().Length + ((DataTable)dataGridView_produccionUnidades.DataSource).Select().Length == 0)
+                    throw new S_Excepcion("E", "No hay producción para guardar en la semana " + ti.NumeroSemana + " del " + ti.Anio + ".");
                 BD_Producccion bd = new BD_Producccion();
                 string cod = bd.crearCodigoProduccion(ti);
                 List<Obj_Produccion.Obj_Produccion> kilos = new List<Obj_Produccion.Obj_Produccion>(), unidades = new List<Obj_Produccion.Obj_Produccion>();

@@ -46,7 +46,7 @@ namespace Produccion
         /// Muestra la vista preliminar de las hojas de precarga, desde donde se imprimen.
         /// </summary>
         /// <param name="resumen">Una fila por pedido (Código Pedido, Cliente, Punto Consumo, Dirección, Fecha Despacho, Orden Compra, Retiro, Total Kilos)</param>
-        /// <param name="detalle">Los productos de los pedidos (Código Pedido, Código Formato, Producto, Tamaño, Unidad Medida, Cantidad, Total ...)</param>
+        /// <param name="detalle">Los productos de los pedidos (Código Pedido, Código Formato, Producto, Tamaño, Unidad Medida, Cantidad, Kilos ...)</param>
         public void Imprimir(DataTable resumen, DataTable detalle)
         {
             if (resumen == null || resumen.Rows.Count == 0)
@@ -120,8 +120,8 @@ namespace Produccion
             {
                 DataRow dr = lineas[i];
                 e.Graphics.DrawLine(Pens.Black, izquierda, y, derecha, y);
-                string[] valores = { dr["Código Formato"].ToString(), dr["Código SKU Cliente"].ToString(), dr["Producto"].ToString(), dr["Tamaño"] + " " + dr["Unidad Medida"],
-                    dr["Cantidad"].ToString(), dr["Total"].ToString(), dr["Fecha Est. Producción"].ToString() };
+                string[] valores = { dr["Código Formato"].ToString(), dr["Código SKU Cliente"].ToString(), dr["Producto"].ToString(), string.Format("{0:0.###} {1}", dr["Tamaño"], dr["Unidad Medida"]),
+                    dr["Cantidad"].ToString(), dr["Kilos"].ToString(), dr["Fecha Est. Producción"].ToString() };
                 for (int c = 0; c < valores.Length; c++)
                     e.Graphics.DrawString(valores[c], fuente9, Brushes.Black, new RectangleF(x[c] + 2, y + 1, x[c + 1] - x[c] - 4, altoLetra), c == 4 || c == 5 ? derechaF : StringFormat.GenericDefault);
                 e.Graphics.DrawRectangle(Pens.Black, x[7] + 30, y + 3, 12, 12);

@@ -12,22 +12,21 @@ namespace PresentationControls
         private readonly TextBox texto = new TextBox();
         private readonly Button boton = new Button();
         private readonly CheckedListBox lista = new CheckedListBox();
-        private readonly ToolStripDropDown desplegable = new ToolStripDropDown();
 
         public CheckBoxComboBox()
         {
             texto.ReadOnly = true;
             texto.Dock = DockStyle.Fill;
             texto.BackColor = SystemColors.Window;
-            boton.Text = "▼";
             boton.Width = 22;
+            boton.Paint += (s, e) => e.Graphics.FillPolygon(Enabled ? Brushes.Black : Brushes.Gray, new[] {
+                new Point(boton.Width / 2 - 4, boton.Height / 2 - 2), new Point(boton.Width / 2 + 4, boton.Height / 2 - 2), new Point(boton.Width / 2, boton.Height / 2 + 2) });
             boton.Dock = DockStyle.Right;
             lista.CheckOnClick = true;
-            lista.BorderStyle = BorderStyle.None;
+            lista.Visible = false;
+            lista.IntegralHeight = false;
             lista.ItemCheck += (s, e) => { if (IsHandleCreated) BeginInvoke(new Action(() => texto.Text = Text)); };
-            ToolStripControlHost host = new ToolStripControlHost(lista) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty };
-            desplegable.Padding = Padding.Empty;
-            desplegable.Items.Add(host);
+            lista.Leave += (s, e) => lista.Hide();
             boton.Click += (s, e) => Desplegar();
             texto.Click += (s, e) => Desplegar();
             Controls.Add(texto);
@@ -35,12 +34,17 @@ namespace PresentationControls
             Height = texto.PreferredHeight;
         }
 
+        // LA LISTA SE MUESTRA SOBRE EL FORMULARIO, BAJO EL CONTROL, HASTA QUE PIERDE EL FOCO
         private void Desplegar()
         {
-            if (!Enabled || lista.Items.Count == 0) return;
-            lista.Size = new Size(Width, Math.Min(lista.ItemHeight * lista.Items.Count + 6, 200));
-            desplegable.Items[0].Size = lista.Size;
-            desplegable.Show(this, new Point(0, Height));
+            Form f = FindForm();
+            if (!Enabled || lista.Items.Count == 0 || f == null) return;
+            if (lista.Visible) { lista.Hide(); return; }
+            lista.Bounds = new Rectangle(f.PointToClient(PointToScreen(new Point(0, Height))), new Size(Width, Math.Min(lista.ItemHeight * lista.Items.Count + 8, 200)));
+            if (lista.Parent != f) f.Controls.Add(lista);
+            lista.BringToFront();
+            lista.Show();
+            lista.Focus();
         }
 
         public CheckedListBox.ObjectCollection Items { get { return lista.Items; } }
