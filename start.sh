@@ -3,8 +3,8 @@
 set -u
 cd "$(dirname "$0")"
 dotnet build stubs/SqlServer -v q -nologo && dotnet build src -v q -nologo || exit 1
-datos=(); for f in stubs/SqlServer/data/*.sql; do [ -e "$f" ] && datos+=(--data "$f"); done
-dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port 14330 --user admin --password produccion "${datos[@]}" & servidor=$!
+datos=$(mktemp --suffix=.sql); cat stubs/SqlServer/data/*.sql > "$datos"
+dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port 14330 --user admin --password produccion --data "$datos" & servidor=$!
 trap 'kill $servidor ${xvfb:-}' EXIT
 if [ -z "${DISPLAY:-}" ]; then
   Xvfb :70 -screen 0 1280x1024x24 >/dev/null 2>&1 & xvfb=$!
