@@ -104,7 +104,6 @@ namespace Produccion
             DataTable dt = new DataTable();
             foreach (string col in new[] { "Código Pedido", "Cliente", "Punto Consumo", "Dirección", "Fecha Despacho", "Orden Compra" }) dt.Columns.Add(col);
             dt.Columns.Add("Retiro", typeof(bool));
-            dt.Columns.Add("Productos", typeof(int));
             dt.Columns.Add("Total Kilos", typeof(decimal));
             if (conv == null) conv = new BD_UnidadMedida().getConversiones();
             foreach (DataGridViewRow dgvr in dataGridView_detalleDespacho.Rows)
@@ -123,11 +122,9 @@ namespace Produccion
                     dr["Fecha Despacho"] = ((DateTime)dgvr.Cells["DGVDFechaDespacho"].Value).ToShortDateString();
                     dr["Orden Compra"] = dgvr.Cells["DGVDOrdenCompra"].Value;
                     dr["Retiro"] = dgvr.Cells["DGVDRetiro"].Value;
-                    dr["Productos"] = 0;
                     dr["Total Kilos"] = 0m;
                     dt.Rows.Add(dr);
                 }
-                dr["Productos"] = (int)dr["Productos"] + 1;
                 dr["Total Kilos"] = (decimal)dr["Total Kilos"] + kilos(dgvr);
             }
             // SI EL USUARIO ORDENÓ LA GRILLA, EL RESUMEN VUELVE AL ORDEN POR CLIENTE Y PUNTO

@@ -24,12 +24,12 @@ namespace Produccion
                     using (Bitmap hoja = new Bitmap(850 * resolucion / 100, 1100 * resolucion / 100))
                     using (MemoryStream png = new MemoryStream())
                     {
-                        hoja.SetResolution(resolucion, resolucion);
+                        // a 100 ppp un punto de la hoja es una centésima de pulgada, como al imprimir; se amplía a la resolución
+                        hoja.SetResolution(100, 100);
                         using (Graphics g = Graphics.FromImage(hoja))
                         {
                             g.Clear(Color.White);
-                            g.PageUnit = GraphicsUnit.Document;
-                            g.PageScale = 3f;
+                            g.ScaleTransform(resolucion / 100f, resolucion / 100f);
                             documento.DibujarPagina(g, i);
                         }
                         hoja.Save(png, ImageFormat.Png);

@@ -117,7 +117,7 @@ namespace Util
             if (!string.IsNullOrEmpty(vigente))
                 filtro += " and " + Columna(vigente) + "=1";
             orderBy = (orderBy ?? string.Empty).Trim();
-            if (orderBy.Length > 0 && !orderBy.ToLower().StartsWith("order by"))
+            if (orderBy.Length > 0 && !orderBy.ToLower().Contains("order by"))
                 orderBy = "order by " + orderBy;
             string codigo = Columna(columnaCodigo);
             cmd.CommandText = antes + "select " + (distintos ? "distinct " : string.Empty) + (top200 ? "top 200 " : string.Empty) +

@@ -54,7 +54,7 @@ CREATE VIEW getEquipos AS SELECT cod_equipo AS [Código Equipo], descripcion AS 
 
 CREATE VIEW getPedidos AS SELECT d.cod_pedido AS [Código Pedido], d.semana AS [Semana], d.anio AS [Año], d.cod_cliente AS [Código Cliente],
  c.razon_social AS [Razón Social Cliente], c.nombre_fantasia AS [Nombre Fantasía Cliente], CAST(c.rut || '-' || c.dv AS NVARCHAR(12)) AS [Rut],
- d.cod_punto AS [Código Punto], pc.nombre AS [Punto Consumo], pc.direccion AS [Dirección Punto], pc.retiro AS [Retiro],
+ d.cod_punto AS [Código Punto], pc.nombre AS [Punto Consumo], pc.direccion AS [Dirección Punto], CAST(coalesce(pc.retiro, 0) AS BIT) AS [Retiro],
  CAST(NULL AS NVARCHAR(30)) AS [Código SKU Cliente], d.cod_producto AS [Código Producto], pr.descripcion AS [Producto], d.cod_formato AS [Código Formato],
  f.formato AS [Formato], f.tamano AS [Tamaño], f.unidad_medida AS [Unidad Medida], f.peso_bruto AS [Peso Bruto], d.cantidad AS [Cantidad],
  d.fecha_consumo AS [Fecha Consumo], d.fecha_despacho AS [Fecha Despacho], d.fecha_estimada_produccion AS [Fecha Est. Producción],
