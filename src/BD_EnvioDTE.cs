@@ -88,7 +88,8 @@ namespace Produccion
                 m.Body = "Señores " + e.RazonSocialCliente + ":\n\nAdjuntamos los documentos tributarios electrónicos emitidos a su nombre:\n";
                 foreach (Obj_Archivo a in e.ArchivosPDF)
                 {
-                    m.Body += "\n- " + a.DescripcionTipoDocumento + " N° " + a.NumeroDocumento + " del " + a.FechaDocumento + ", total $" + a.MontoTotal;
+                    m.Body += "\n- " + a.DescripcionTipoDocumento + " N° " + a.NumeroDocumento + " del " +
+                        (DateTime.TryParse(a.FechaDocumento, out DateTime f) ? f.ToString("dd-MM-yyyy") : a.FechaDocumento) + ", total $" + Utilidades.ConvertirAMoneda(a.MontoTotal);
                     m.Attachments.Add(new Attachment(new MemoryStream(a.DatosArchivo), Path.GetFileName(a.RutaCompleta), "application/pdf"));
                 }
                 m.Body += "\n\n" + e.RazonSocialEmisor;

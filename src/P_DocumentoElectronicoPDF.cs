@@ -21,17 +21,9 @@ namespace Produccion
             {
                 pdf.Info.Title = "DTE " + datos.Rows[0]["Tipo Documento"] + " N° " + datos.Rows[0]["Número Documento"];
                 for (int i = 0; i < documento.Paginas; i++)
-                    using (Bitmap hoja = new Bitmap(850 * resolucion / 100, 1100 * resolucion / 100))
+                    using (Bitmap hoja = documento.Hoja(i, resolucion))
                     using (MemoryStream png = new MemoryStream())
                     {
-                        // a 100 ppp un punto de la hoja es una centésima de pulgada, como al imprimir; se amplía a la resolución
-                        hoja.SetResolution(100, 100);
-                        using (Graphics g = Graphics.FromImage(hoja))
-                        {
-                            g.Clear(Color.White);
-                            g.ScaleTransform(resolucion / 100f, resolucion / 100f);
-                            documento.DibujarPagina(g, i);
-                        }
                         hoja.Save(png, ImageFormat.Png);
                         PdfPage pagina = pdf.AddPage();
                         pagina.Width = XUnit.FromInch(8.5);

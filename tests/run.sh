@@ -4,6 +4,7 @@
 set -u
 cd "$(dirname "$0")/.."
 dotnet build stubs/SqlServer -v q -nologo >/tmp/produccion-build.log 2>&1 \
+  && dotnet build stubs/Sii -v q -nologo >>/tmp/produccion-build.log 2>&1 \
   && dotnet build tests/Produccion.Tests -v q -nologo >>/tmp/produccion-build.log 2>&1 \
   || { grep -E "error" /tmp/produccion-build.log | sort -u; echo "0 passed, 1 failed"; exit 1; }
 if [ -z "${DISPLAY:-}" ]; then
