@@ -14,7 +14,7 @@ namespace Produccion {
         private float PosicionY;
         private float altoLetra;
         private PrintDocument printDoc = new PrintDocument();
-        private PaperSize papel = new PaperSize();
+        private PaperSize papel = new PaperSize("Carta", 850, 1100);
         private PageSettings pgSettings = new PageSettings();
         private Font fuente6 = new Font("Arial", 6, FontStyle.Regular);
         private Font fuente7 = new Font("Arial", 7, FontStyle.Regular);
@@ -104,10 +104,10 @@ namespace Produccion {
                 nro_hoja++;
             }
             if (nro_hoja >= pgSettings.PrinterSettings.FromPage && nro_hoja <= pgSettings.PrinterSettings.ToPage) {
-                int PosicionH = 80 - (int)(e.PageSettings.PrintableArea.Left) + 1;
-                int PosicionV = 30 - (int)(e.PageSettings.PrintableArea.Top) + 1;
-                int Ancho = (int)e.PageSettings.PrintableArea.Right - (int)e.PageSettings.PrintableArea.Left - 4;
-                int Alto = (int)e.PageSettings.PrintableArea.Bottom;
+                int PosicionH = 80 - (int)(e.PageBounds.Left) + 1;
+                int PosicionV = 30 - (int)(e.PageBounds.Top) + 1;
+                int Ancho = (int)e.PageBounds.Right - (int)e.PageBounds.Left - 4;
+                int Alto = (int)e.PageBounds.Bottom;
                 if (Ancho > 770) Ancho = 770;
                 altoLetra = (altoArial * (fuente10.Size)) + 2;
                 PosicionY = PosicionV;

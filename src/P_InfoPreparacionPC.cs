@@ -139,14 +139,14 @@ namespace Produccion
             if (nro_hoja >= pgSettings.PrinterSettings.FromPage && nro_hoja <= pgSettings.PrinterSettings.ToPage)
             {
                 int PosicionHIzq, PosicionVSup, AnchoRectanguloCertificado, AltoRectanguloCertificado;
-                PosicionHIzq = 80 - (int)e.PageSettings.PrintableArea.Left + 1;
-                PosicionVSup = 30 - (int)e.PageSettings.PrintableArea.Top + 1;
-                AnchoRectanguloCertificado = (int)e.PageSettings.PrintableArea.Right - (int)e.PageSettings.PrintableArea.Left - 4;
+                PosicionHIzq = 80 - (int)e.PageBounds.Left + 1;
+                PosicionVSup = 30 - (int)e.PageBounds.Top + 1;
+                AnchoRectanguloCertificado = (int)e.PageBounds.Right - (int)e.PageBounds.Left - 4;
                 if (e.PageSettings.Landscape)
-                    AnchoRectanguloCertificado = (int)e.PageSettings.PrintableArea.Bottom - 4;
-                AltoRectanguloCertificado = (int)e.PageSettings.PrintableArea.Bottom;
+                    AnchoRectanguloCertificado = (int)e.PageBounds.Bottom - 4;
+                AltoRectanguloCertificado = (int)e.PageBounds.Bottom;
                 if (e.PageSettings.Landscape)
-                    AltoRectanguloCertificado = (int)e.PageSettings.PrintableArea.Right - (int)e.PageSettings.PrintableArea.Left;
+                    AltoRectanguloCertificado = (int)e.PageBounds.Right - (int)e.PageBounds.Left;
                 if (AnchoRectanguloCertificado > 770)
                     AnchoRectanguloCertificado = 770;
 
