@@ -21,7 +21,7 @@ namespace Produccion
         }
 
         /// <summary>
-        /// CARGA LAS LINEAS DE PRODUCCIÓN, LOS EQUIPOS Y LA SEMANA EN CURSO
+        /// CARGA LAS LINEAS DE PRODUCCIÓN, LOS EQUIPOS, LA SEMANA EN CURSO Y LOS PUNTOS DE CONSUMO DE LA FECHA DE DESPACHO
         /// </summary>
         void G_Informes_Load(object sender, EventArgs e)
         {
@@ -50,6 +50,7 @@ namespace Produccion
                     comboBox_equipoAgregaPreparacion.Items.Add(dr["Descripción"].ToString());
                 }
                 if (comboBox_equipoAgregaPreparacion.Items.Count > 0) comboBox_equipoAgregaPreparacion.SelectedIndex = 0;
+                dateTimePicker_fechaDespacho_ValueChanged(dateTimePicker_fechaDespacho, EventArgs.Empty);
             }
             catch (S_Excepcion) { }
             catch (Exception ex) { new Mensaje(TipoMensaje.ERROR, "Error al cargar las lineas de producción y los equipos", ex, this); }

@@ -644,7 +644,10 @@ namespace Produccion
         {
             try
             {
-                DataRow r = elegir(new BD_Pedido().getPedidosResumen(ti, null), "Agregar producto pedido", "No hay pedidos para la semana.",
+                DataTable pedidos = new BD_Pedido().getPedidosResumen(ti, null);
+                foreach (DataRow p in pedidos.Select())
+                    if (!lineas.AsEnumerable().Any(l => l["Código Linea"].ToString() == p["Código Linea"].ToString() && l["Tipo"].ToString() == "Kilos")) pedidos.Rows.Remove(p);
+                DataRow r = elegir(pedidos, "Agregar producto pedido", "No hay pedidos para la semana.",
                     "Código Producto", "Producto", "Cantidad");
                 if (r == null) return;
                 decimal planificado = ((DataTable)dataGridView_produccion.DataSource).AsEnumerable()

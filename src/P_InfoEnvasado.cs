@@ -40,7 +40,7 @@ namespace Produccion
         }
 
         /// <summary>
-        /// Muestra la vista preliminar del informe, desde donde se imprime.
+        /// Imprime el informe en la impresora elegida en el diálogo de impresión.
         /// </summary>
         /// <param name="envasado">Filas del envasado con la columna Filtro (linea de producción elegida)</param>
         /// <param name="agrupado">true si las filas vienen totalizadas por formato y fecha de producción</param>
@@ -57,11 +57,12 @@ namespace Produccion
             total_hojas = (envasado.Rows.Count + lineasPorHoja - 1) / lineasPorHoja;
             printDoc.DefaultPageSettings = pgSettings;
             printDoc.DocumentName = "Informe de Envasado";
-            PrintPreviewDialog vistaPrevia = new PrintPreviewDialog();
-            vistaPrevia.ClientSize = new Size(800, 700);
-            vistaPrevia.ShowIcon = false;
-            vistaPrevia.Document = printDoc;
-            vistaPrevia.ShowDialog();
+            PrintDialog print = new PrintDialog();
+            print.UseEXDialog = true;
+            print.AllowPrintToFile = false;
+            if (print.ShowDialog() != DialogResult.OK) return;
+            printDoc.PrinterSettings = print.PrinterSettings;
+            printDoc.Print();
         }
 
         private void printDoc_PrintPage(object sender, PrintPageEventArgs e)

@@ -43,7 +43,7 @@ namespace Produccion
         }
 
         /// <summary>
-        /// Muestra la vista preliminar de las hojas de precarga, desde donde se imprimen.
+        /// Imprime las hojas de precarga en la impresora elegida en el diálogo de impresión.
         /// </summary>
         /// <param name="resumen">Una fila por pedido (Código Pedido, Cliente, Punto Consumo, Dirección, Fecha Despacho, Orden Compra, Retiro, Total Kilos)</param>
         /// <param name="detalle">Los productos de los pedidos (Código Pedido, Código Formato, Producto, Tamaño, Unidad Medida, Cantidad, Kilos ...)</param>
@@ -64,11 +64,12 @@ namespace Produccion
             }
             printDoc.DefaultPageSettings = pgSettings;
             printDoc.DocumentName = "Hoja de Precarga " + resumen.Rows[0]["Fecha Despacho"];
-            PrintPreviewDialog vistaPrevia = new PrintPreviewDialog();
-            vistaPrevia.ClientSize = new Size(800, 700);
-            vistaPrevia.ShowIcon = false;
-            vistaPrevia.Document = printDoc;
-            vistaPrevia.ShowDialog();
+            PrintDialog print = new PrintDialog();
+            print.UseEXDialog = true;
+            print.AllowPrintToFile = false;
+            if (print.ShowDialog() != DialogResult.OK) return;
+            printDoc.PrinterSettings = print.PrinterSettings;
+            printDoc.Print();
         }
 
         private List<DataRow> lineasPedido(DataRow pedido)

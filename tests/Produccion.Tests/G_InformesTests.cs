@@ -100,6 +100,7 @@ namespace Produccion.Tests
         {
             using (G_Informes f = Abrir(Lunes, 3))
             {
+                Assert.Equal(new object[] { "Punto Hoy Informes" }, C<PresentationControls.CheckBoxComboBox>(f, "checkBoxComboBox_puntosConsumo").Items.Cast<object>());
                 C<DateTimePicker>(f, "dateTimePicker_fechaDespacho").Value = Lunes.AddDays(1);
                 Assert.Equal(new object[] { "Punto Informes" }, C<PresentationControls.CheckBoxComboBox>(f, "checkBoxComboBox_puntosConsumo").Items.Cast<object>());
                 Clic(f, "button_continuarID");

@@ -63,6 +63,10 @@ namespace Produccion.Tests
             Enlace(f, "calcularProductosCompuestos");
             Assert.Equal(170m, Kilos(f));
             Assert.Equal(711, Convert.ToInt32(Filas(f, "detalleDescompuesto").Single()["Código SubFormato"]));
+            Editar(G(f, "produccion"), Array.FindIndex(Filas(f, "produccion"), r => Convert.ToDecimal(r["Kilos a producir"]) == 20m), "DGVKilos", "25");
+            Ventanas.Cerrando(() => Boton(f, "guardar"), DialogResult.Yes);
+            Enlace(f, "calcularProduccion");
+            Assert.Equal(175m, Kilos(f));
             f.Dispose();
         }
 
@@ -77,6 +81,7 @@ namespace Produccion.Tests
             var mensajes = C<ContextMenuStrip>(f, "contextMenuStrip1").Items.Cast<ToolStripItem>().Concat(C<ContextMenuStrip>(f, "contextMenuStrip2").Items.Cast<ToolStripItem>())
                 .SelectMany(i => Ventanas.Cerrando(() => i.PerformClick())).ToList();
             Assert.Equal(2, mensajes.Count(m => m.Contains("No hay productos compuestos calculados")));
+            Assert.Contains(mensajes, m => m.StartsWith("Agregar producto pedido:") && m.Contains("Guiso Pruebas") && !m.Contains("Lomo Pruebas"));
             Assert.Equal(new[] { 4, 2 }, new[] { kg.Rows.Count, un.Rows.Count });
             C<TabControl>(f, "tabControl1").SelectedIndex = 0;
             kg.ClearSelection();

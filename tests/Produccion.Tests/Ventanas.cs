@@ -36,6 +36,9 @@ namespace Produccion.Tests
             foreach (Control h in c.Controls)
             {
                 if (!(h is Button) && !string.IsNullOrEmpty(h.Text)) yield return h.Text;
+                if (h is DataGridView)
+                    foreach (DataGridViewRow r in ((DataGridView)h).Rows)
+                        foreach (DataGridViewCell celda in r.Cells) yield return Convert.ToString(celda.Value);
                 foreach (string t in Textos(h)) yield return t;
             }
         }
