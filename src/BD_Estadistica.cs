@@ -422,9 +422,10 @@ namespace Produccion
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = conn;
                 cmd.Transaction = tran;
-                cmd.CommandText = "delete from historial_costos where fecha=@f";
+                cmd.CommandText = "delete from historial_costos where fecha=@f and cod_producto=@cp";
                 cmd.CommandType = CommandType.Text;
                 cmd.Parameters.Add("@f", SqlDbType.DateTime).Value = DateTime.Now.Date;
+                cmd.Parameters.Add("@cp", SqlDbType.Decimal).Value = p.CodProducto;
                 cmd.ExecuteNonQuery();
 
                 cmd.Parameters.Clear();
