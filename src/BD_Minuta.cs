@@ -63,7 +63,7 @@ namespace Produccion
             }
             catch (SqlException e)
             {
-                transaction.Rollback();
+                if (transaction != null) transaction.Rollback();
                 if (e.Number == 50000)
                     throw new S_Excepcion("E", "Ya existe una minuta para ese punto de consumo en el periodo seleccionado.");
 
