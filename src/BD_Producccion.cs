@@ -166,7 +166,7 @@ namespace Produccion
             if (filtroAdicional == null)
                 filtroAdicional = "";
 
-            filtroAdicional += " and Semana=" + t.NumeroSemana + " and Año=" + t.Anio;
+            filtroAdicional += filtroValor + " and Semana=" + t.NumeroSemana + " and Año=" + t.Anio;
 
             return ConsultaBD.BuscarCualquierColumna(
                 "Cualquiera", string.Empty, string.Empty, filtroAdicional,
