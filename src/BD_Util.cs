@@ -143,7 +143,7 @@ namespace Produccion
                 "Nombre Completo] like '%" + valor + "%' or convert(varchar,[" +
                 "Fecha Registro],105) like '%" + valor + "%' or [Sección Afectada] like '%" +
                 valor + "%' or [Acción Realizada] like '%" + valor
-                + "%' or [Valor Original] like '%" + valor + "%' or [Valor Nuevo] like '%" +
+                + "%' or [Valor Antiguo] like '%" + valor + "%' or [Valor Nuevo] like '%" +
                 valor + "%' )";
             }
 
