@@ -48,7 +48,7 @@ namespace Produccion
             CalendarEditingControl ctl =
                 DataGridView.EditingControl as CalendarEditingControl;
             // Use the default row value when Value property is null.
-            if (this.Value == null)
+            if (this.Value == null || this.Value == DBNull.Value)
             {
                 ctl.Value = (DateTime)this.DefaultNewRowValue;
             }
