@@ -211,6 +211,7 @@ namespace Produccion
 
             }
             catch {
+                throw;
             }
             return resumenResult;
 
