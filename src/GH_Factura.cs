@@ -96,6 +96,7 @@ namespace Produccion {
         internal void agregaDevolucion(DataGridView dataGridView_detalleFactura) {
             string codGuias = "";
             foreach (DataGridViewRow dgr in dataGridView_detalleFactura.Rows) if (!dgr.IsNewRow) if (dgr.Cells["DGVCodGuia"].Value.ToString() != String.Empty) { long codGuia; codGuias += "," + (long.TryParse(dgr.Cells["DGVCodGuia"].Value.ToString(), out codGuia) ? codGuia.ToString() : "null"); }
+            if (codGuias == "") return;
             codGuias = codGuias.Remove(0, 1);
             DataTable dtDevolucion = new BD_GuiaDespacho().getGuiaDespacho("", "Cualquiera", true, " and Vigente=1 and [Código Guía] in (select COD_GUIA from devolucion where COD_GUIA_DEVUELTA in (" + codGuias + "))", "", false);
             DataTable dtDetalleGuia = getDTDetalleFactura();
