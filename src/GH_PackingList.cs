@@ -1733,7 +1733,7 @@ namespace Produccion
                         decimal s = dr["Unidades Sueltas"] != System.DBNull.Value ? Convert.ToDecimal(dr["Unidades Sueltas"]) : 0m;
                         decimal c = Convert.ToDecimal(dr["Cajas"]);
 
-                        decimal denominador = c - ((s > 0m) ? 1m : 0m);
+                        decimal denominador = c;
                         if (denominador > 0)
                         {
                             factorEmpaque = (u - s) / denominador;
@@ -1750,7 +1750,7 @@ namespace Produccion
             // =========================================================================
             if (factorEmpaque > 0 && totalUnidades > 0)
             {
-                decimal nuevasCajas = Math.Ceiling(totalUnidades / factorEmpaque);
+                decimal nuevasCajas = Math.Floor(totalUnidades / factorEmpaque);
                 decimal nuevasSueltas = totalUnidades % factorEmpaque;
 
                 drDestino["Cajas"] = nuevasCajas;
