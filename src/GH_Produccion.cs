@@ -89,10 +89,11 @@ namespace Produccion
             if (dtProduccion == null || dtProduccion.Rows.Count == 0)
                 return dt;
 
-            if (dtProduccion.Rows[0]["Fecha Producción"] == DBNull.Value)
+            DataRow primeraFila = dtProduccion.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted);
+            if (primeraFila == null || primeraFila["Fecha Producción"] == DBNull.Value)
                 return dt;
 
-            DateTime semanaFiltro = Convert.ToDateTime(dtProduccion.Rows[0]["Fecha Producción"]);
+            DateTime semanaFiltro = Convert.ToDateTime(primeraFila["Fecha Producción"]);
             DateTime dtDesde = Util.Utilidades.getPrimerDiaSemana(semanaFiltro);
             DateTime dtHasta = Util.Utilidades.getUltimoDiaSemana(semanaFiltro);
 
@@ -528,7 +529,7 @@ namespace Produccion
                                 decimal.TryParse(dataRow[colBatch].ToString(), out valorCalculo);
                         }
 
-                        string diaSemana = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetDayName(fecha.DayOfWeek);
+                        string diaSemana = new System.Globalization.CultureInfo("es-CL").DateTimeFormat.GetDayName(fecha.DayOfWeek);
                         diaSemana = Util.Utilidades.ConvertirACapital(diaSemana);
 
                         if (pivot.Columns.Contains(diaSemana))

@@ -35,6 +35,10 @@ namespace Produccion.Tests
             Assert.Equal("", f["Productos Miercoles"]);
             Assert.Equal(new object[] { new DateTime(2025, 3, 3), new DateTime(2025, 3, 9) }, new[] { f["Fecha Desde"], f["Fecha Hasta"] });
             Assert.Equal(2, new GH_Produccion().calcularPlanificacionKG(Semana(), "").Rows.Count);
+            DataTable sinPrimera = Semana();
+            sinPrimera.AcceptChanges();
+            sinPrimera.Rows[0].Delete();
+            Assert.Equal("Pavo", Assert.Single(new GH_Produccion().calcularPlanificacionKG(sinPrimera, "").Rows.Cast<DataRow>())["Productos Lunes"]);
         }
 
         [Fact]
