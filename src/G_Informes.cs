@@ -71,16 +71,20 @@ namespace Produccion
             }
             receta.Columns.Add("Cantidad");
             if (conv == null) conv = new BD_UnidadMedida().getConversiones();            
+            List<DataRow> convertidos = new List<DataRow>();
             cont = true;
             while (cont) {
                 cont = false;
                 foreach (DataRow dr in receta.Rows) {
+                    if (!convertidos.Contains(dr)) {
+                    convertidos.Add(dr);
                     if (dr["Medida TE"].ToString() == "Bolsas") {
                         receta.Rows[receta.Rows.IndexOf(dr)]["Cantidad Insumo"] = decimal.Round(Utilidades.GetTamanoGranel(conv, dr["Cantidad Insumo"].ToString(), dr["Medida"].ToString()) * decimal.Parse(dr["Total Equipo"].ToString()), 2);
                         receta.Rows[receta.Rows.IndexOf(dr)]["Total Equipo"] = receta.Rows[receta.Rows.IndexOf(dr)]["Cantidad Insumo"].ToString();
                     } else {
                         receta.Rows[receta.Rows.IndexOf(dr)]["Cantidad Insumo"] = decimal.Round(Utilidades.GetTamanoGranel(conv, dr["Cantidad Insumo"].ToString(), dr["Medida"].ToString()), 2);
                         receta.Rows[receta.Rows.IndexOf(dr)]["Total Equipo"] = decimal.Round(Utilidades.GetTamanoGranel(conv, receta.Rows[receta.Rows.IndexOf(dr)]["Total Equipo"].ToString(), receta.Rows[receta.Rows.IndexOf(dr)]["Medida TE"].ToString()), 2);
+                    }
                     }
                     if (dr["Medida"].ToString() == "Gr") {
                         receta.Rows[receta.Rows.IndexOf(dr)]["Medida"] = "Kg";
