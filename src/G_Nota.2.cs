@@ -538,7 +538,7 @@ namespace Produccion
             // Cálculo de retenciones usando proporción correcta:
             decimal factorRetencion = (netoSinDescuentos > 0 && (vDescTemp > 0 || vRecTemp > 0)) ? (neto / netoSinDescuentos) : 1m;
 
-            if (!detalleExento)
+            if (!detalleExento || neto != 0)
             {
                 iva = Decimal.Round((neto * Obj_Parametros.Iva) + numericUpDown_ajusteIVA.Value, 0);
             }

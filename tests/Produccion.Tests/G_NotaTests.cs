@@ -107,6 +107,9 @@ namespace Produccion.Tests
             C<NumericUpDown>(f, "numericUpDown_ajusteIVA").Value = 1;
             C<Button>(f, "button_valorizar").PerformClick();
             Assert.Equal(new[] { "2000", "1500", "381", "3881" }, new[] { "textBox_neto", "textBox_totalExento", "textBox_iva", "textBox_total" }.Select(t => Texto(f, t)));
+            Linea(f, true, "1", "Embalaje", "100");
+            C<Button>(f, "button_valorizar").PerformClick();
+            Assert.Equal(new[] { "2000", "1600", "381", "3981" }, new[] { "textBox_neto", "textBox_totalExento", "textBox_iva", "textBox_total" }.Select(t => Texto(f, t)));
             f.Dispose();
         }
 
