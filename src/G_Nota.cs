@@ -92,6 +92,7 @@ namespace Produccion
 
         private void button_agregarFactura_Click(object sender, EventArgs e)
         {
+            bool agregado = false;
             try
             {
                 #region Limpia cliente si no existen documentos
@@ -127,6 +128,7 @@ namespace Produccion
                 dt.Rows.Add(dr);
 
                 ghn.setDetalleReferencias(dt, dataGridView_referencias);
+                agregado = true;
 
                 if (dataGridView_referencias.Rows.Count == 1)
                 {
@@ -169,6 +171,8 @@ namespace Produccion
             }
             catch (Exception ex)
             {
+                if (agregado && dataGridView_referencias.Rows.Count > 0)
+                    dataGridView_referencias.Rows.RemoveAt(dataGridView_referencias.Rows.Count - 1);
                 new Mensaje(TipoMensaje.ERROR, ex.Message, this);
             }
         }

@@ -156,6 +156,7 @@ namespace Produccion.Tests
             C<ComboBox>(f, "comboBox_tipoDTREF").SelectedValue = 33;
             for (int i = 0; i < 40; i++) C<Button>(f, "button_agregarDocREF").PerformClick();
             Assert.Contains(Ventanas.Cerrando(() => Agregar(f, "90002")), t => t.Contains("más de 40 documentos"));
+            Assert.DoesNotContain(C<DataGridView>(f, "dataGridView_referencias").Rows.Cast<DataGridViewRow>(), r => r.Cells["DGVNumeroDocumento"].Value.ToString() == "90002");
             f.Dispose();
         }
 
