@@ -45,15 +45,22 @@ namespace Produccion
                     " and [Track ID] is not null and ([Estado SII] is null or [Estado SII] not in ('EPR', 'RPR', 'RCH', 'RCT', 'RFR', 'RSC', 'RLV', 'RCO'))", string.Empty, null);
                 foreach (System.Data.DataRow r in envios.Rows)
                 {
-                    System.Data.DataTable c = new BD_Certificado().getCertificados(r["Código Certificado"].ToString(), "Código Certificado", true, string.Empty);
-                    if (c.Rows.Count < 1) throw new Exception("No se encuentra el certificado de la empresa " + r["Rut Emisor"] + ".");
-                    string token = new BD_EnvioDTE().getToken(new BD_Certificado().getCertificado((byte[])c.Rows[0]["Certificado"],
-                        new S_Cifrado().Desencriptar(c.Rows[0]["Contraseña Certificado"].ToString())));
-                    string[] rut = r["Rut Emisor"].ToString().Split('-');
-                    System.Xml.XmlDocument estado = dte.Helper.Soap(r["Sitio Web"].ToString(), "QueryEstUp.jws", "getEstUp",
-                        "RutCompania", rut[0], "DvCompania", rut[1], "TrackId", r["Track ID"].ToString(), "Token", token);
-                    new BD_EnvioDTE().setEnvioDTE(new Obj_Produccion.Obj_EnvioDTE { CodEnvioDTE = r["Código EnvioDTE"], RespuestaXML = estado.OuterXml }, "Resultado");
-                    resultados += "\nTrack ID " + r["Track ID"] + ": " + estado.SelectSingleNode("//ESTADO")?.InnerText + " " + estado.SelectSingleNode("//GLOSA")?.InnerText;
+                    try
+                    {
+                        System.Data.DataTable c = new BD_Certificado().getCertificados(r["Código Certificado"].ToString(), "Código Certificado", true, string.Empty);
+                        if (c.Rows.Count < 1) throw new Exception("No se encuentra el certificado de la empresa " + r["Rut Emisor"] + ".");
+                        string token = new BD_EnvioDTE().getToken(new BD_Certificado().getCertificado((byte[])c.Rows[0]["Certificado"],
+                            new S_Cifrado().Desencriptar(c.Rows[0]["Contraseña Certificado"].ToString())));
+                        string[] rut = r["Rut Emisor"].ToString().Split('-');
+                        System.Xml.XmlDocument estado = dte.Helper.Soap(r["Sitio Web"].ToString(), "QueryEstUp.jws", "getEstUp",
+                            "RutCompania", rut[0], "DvCompania", rut[1], "TrackId", r["Track ID"].ToString(), "Token", token);
+                        new BD_EnvioDTE().setEnvioDTE(new Obj_Produccion.Obj_EnvioDTE { CodEnvioDTE = r["Código EnvioDTE"], RespuestaXML = estado.OuterXml }, "Resultado");
+                        resultados += "\nTrack ID " + r["Track ID"] + ": " + estado.SelectSingleNode("//ESTADO")?.InnerText + " " + estado.SelectSingleNode("//GLOSA")?.InnerText;
+                    }
+                    catch (Exception exEnvio)
+                    {
+                        resultados += "\nTrack ID " + r["Track ID"] + ": " + exEnvio.Message;
+                    }
                 }
                 if (resultados != string.Empty) new Mensaje(TipoMensaje.INFORMACION, "Resultado de los envíos al SII:" + resultados, this);
             }
