@@ -91,7 +91,7 @@ namespace Obj_Produccion
 
                 String mMsgNumerica = "La cantidad debe ser numérico.";
 
-                value = value.ToString().Replace(".", separador);
+                value = (value == null ? "" : value.ToString()).Replace(".", separador);
 
                 String[] partesCantTotal = value.ToString().Split(separador.ToCharArray());
 
@@ -101,7 +101,7 @@ namespace Obj_Produccion
                 if (partesCantTotal.GetLength(0) > 1)
                     cantDecimales = partesCantTotal[1].Length;
 
-                if (value == null | value.ToString().Equals(""))
+                if (value == null || value.ToString().Equals(""))
                     throw new S_Excepcion("E", mMsgVacia);
 
                 if (value.ToString().Equals("null"))
