@@ -103,7 +103,7 @@ namespace Obj_Produccion
                 string decimalsErrorMsg = "La cantidad de kilos a producir no puede tener más de " + canDecimal.ToString() + " decimales";
                 string convErrorMsg = "La cantidad de kilos a producir debe ser numérica.";
 
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
 
                 string[] arr;
                 arr= value.ToString().Split(separador.ToCharArray());
@@ -226,9 +226,9 @@ namespace Obj_Produccion
 
             set
             {
-                if (value.Equals(""))
+                if ("".Equals(value))
                     throw new Util.S_Excepcion("E", "La fecha de producción no puede estar vacía.");
-                else if (value == null | value.Equals("null"))
+                else if (value == null || value.Equals("null"))
                     FECHA_PRODUCCION = System.DBNull.Value;
                 else
                 {
@@ -270,7 +270,7 @@ namespace Obj_Produccion
                 string decimalsErrorMsg = "La cantidad de batch no puede tener más de " + canDecimal.ToString() + " decimales";
                 string convErrorMsg = "La cantidad de batch debe ser numérica.";
 
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
 
                 string[] arr;
                 arr = value.ToString().Split(separador.ToCharArray());
@@ -439,7 +439,7 @@ namespace Obj_Produccion
                 string convErrorMsg = "El código de la linea de producción debe ser numérico.";
                 string lessThanZero = "El código de la linea de producción no puede ser menor que cero.";
 
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? "null").ToString().Replace(".", separador);
 
                 string[] arr;
                 arr = value.ToString().Split(separador.ToCharArray());
