@@ -162,7 +162,7 @@ namespace Obj_Produccion
                 string ERROR_NUMERO_DEC = "El peso de la receta debe ser numérico.";
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -307,7 +307,7 @@ namespace Obj_Produccion
                 string ERROR_MAXIMO_DEC = "El peso de la ración no puede tener más de " + MAXIMO_DEC.ToString() + " decimales";
                 string ERROR_NUMERO_DEC = "El peso de la ración debe ser numérico.";
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -363,7 +363,7 @@ namespace Obj_Produccion
                 string ERROR_NUMERO_DEC = "La cantidad de batchs por turno debe ser numérica.";
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -473,7 +473,7 @@ namespace Obj_Produccion
                 string ERROR_NUMERO_DEC = "El costo producto debe ser numérico.";
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -514,7 +514,7 @@ namespace Obj_Produccion
             }
             set
             {
-                if (value == null | value.ToString().Equals(""))
+                if (value == null || value.ToString().Equals(""))
                     FECHA_COSTO = DBNull.Value;
                 else
                 {
@@ -582,7 +582,7 @@ namespace Obj_Produccion
                 string ERROR_NUMERO_DEC = "El impuesto debe ser numérico.";
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -1137,6 +1137,8 @@ namespace Obj_Produccion
                     _Participacion = DBNull.Value;
                 else if (value.ToString().Equals("null") | value == DBNull.Value)
                     _Participacion = DBNull.Value;
+                else if (permiteValoresVacios == true && value.ToString() == string.Empty)
+                    _Participacion = DBNull.Value;
                 else
                 {
                     //En caso de que no se permitan valores vacios se lanza la excepcion
@@ -1208,7 +1210,7 @@ namespace Obj_Produccion
                 string ERROR_NUMERO_DEC = "El tamaño del producto debe ser numérico.";
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -1294,7 +1296,7 @@ namespace Obj_Produccion
                 string ERROR_NUMERO_DEC = "El volumen debe ser numérico.";
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -1348,7 +1350,7 @@ namespace Obj_Produccion
                 string ERROR_NUMERO_DEC = "La merma debe ser numérica.";
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -1404,7 +1406,7 @@ namespace Obj_Produccion
 
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -1484,7 +1486,7 @@ namespace Obj_Produccion
             }
             set
             {
-                if (value == null | value.Equals(""))
+                if (value == null || value.Equals(""))
                     FECHA_HASTA = DBNull.Value;
                 else
                 {
@@ -1526,7 +1528,7 @@ namespace Obj_Produccion
                 string ERROR_NUMERO_DEC = "La cantidad debe ser numérica.";
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -1956,7 +1958,7 @@ namespace Obj_Produccion
                 string ERROR_NUMERO_DEC = "El peso volumétrico debe ser numérico.";
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -2011,7 +2013,7 @@ namespace Obj_Produccion
                 string ERROR_NUMERO_DEC = "El peso bruto debe ser numérico.";
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -2067,7 +2069,7 @@ namespace Obj_Produccion
                 string ERROR_NUMERO_DEC = "El precio de lista debe ser numérico.";
 
                 //Se reemplaza el separador decimal '.' (default de teclado y programacion) por el separador decimal de la configuracion regional del PC
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? string.Empty).ToString().Replace(".", separador);
                 //Se separa la cadena en parte entera y parte decimal
                 string[] vec = value.ToString().Split(separador.ToCharArray());
                 if (vec.GetLength(0) > 0)
@@ -2115,6 +2117,8 @@ namespace Obj_Produccion
                 if (value == null)
                     _Porciones = DBNull.Value;
                 else if (value.ToString().Equals("null") | value == DBNull.Value)
+                    _Porciones = DBNull.Value;
+                else if (permiteValoresVacios == true && value.ToString() == string.Empty)
                     _Porciones = DBNull.Value;
                 else
                 {
