@@ -149,7 +149,7 @@ namespace Obj_Produccion
                     _FechaDesde = DBNull.Value;
                 else
                 {
-                    if (!permiteValoresVacios & value.ToString() == string.Empty)
+                    if (!permiteValoresVacios & value.ToString() == string.Empty & value != DBNull.Value)
                         throw new Exception("La fecha desde no puede estar vacía.");
 
                     if (value.ToString().Equals("null") | value == DBNull.Value)
@@ -186,7 +186,7 @@ namespace Obj_Produccion
                     _FechaHasta = DBNull.Value;
                 else
                 {
-                    if (!permiteValoresVacios & value.ToString() == string.Empty)
+                    if (!permiteValoresVacios & value.ToString() == string.Empty & value != DBNull.Value)
                         throw new Exception("La fecha hasta no puede estar vacía.");
 
                     if (value.ToString().Equals("null") | value == DBNull.Value)
