@@ -166,7 +166,7 @@ namespace Produccion
         int detalle_restante = (cantidad_registros - 1) - ((nro_hoja - 1) * maxProductosHoja);
         if (detalle_restante > maxProductosHoja) detalle_restante = maxProductosHoja;
         Rectangle recTabla = new Rectangle(PosicionHMin, (int)PosicionY, PosicionHMax - PosicionHMin,
-          (int)(altoLetra * (detalle_restante + 3) + (cantidad_registros * altoCelda)));
+          (int)(altoLetra * (detalle_restante + 3) + ((detalle_restante + 1) * altoCelda)));
         e.Graphics.DrawRectangle(Pens.Black, recTabla);
         e.Graphics.DrawLine(Pens.Black, colM1H1, recTabla.Top + altoLetra, colM1H1, recTabla.Bottom);
         e.Graphics.DrawLine(Pens.Black, colM1H2, recTabla.Top + altoLetra, colM1H2, recTabla.Bottom);
