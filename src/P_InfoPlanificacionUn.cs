@@ -180,8 +180,8 @@ namespace Produccion
 
             Rectangle RectanguloImpresion;
             RectanguloImpresion = new Rectangle(left, (int)PosicionY, right - left, (int)altoLetra * 2);
-            e.Graphics.DrawString("Informe de Planificación Semanal\ndel " + Utilidades.getPrimerDiaSemana(ti.Anio, ti.NumeroSemana).ToShortDateString() + " al " +
-                Utilidades.getUltimoDiaSemana(ti.Anio, ti.NumeroSemana).ToShortDateString(), fuente18B, Brushes.Black, RectanguloImpresion.Left + (RectanguloImpresion.Right - RectanguloImpresion.Left) / 2, PosicionY, forma);
+            e.Graphics.DrawString("Informe de Planificación Semanal" + (ti == null ? "" : "\ndel " + Utilidades.getPrimerDiaSemana(ti.Anio, ti.NumeroSemana).ToShortDateString() + " al " +
+                Utilidades.getUltimoDiaSemana(ti.Anio, ti.NumeroSemana).ToShortDateString()), fuente18B, Brushes.Black, RectanguloImpresion.Left + (RectanguloImpresion.Right - RectanguloImpresion.Left) / 2, PosicionY, forma);
             e.Graphics.DrawString("Página: " + nro_hoja.ToString(), fuente8, MyBrush, right - 100, PosicionY);
 
             PosicionY += 4 * altoLetra;
