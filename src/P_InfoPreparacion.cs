@@ -53,6 +53,8 @@ namespace Produccion {
             this.productos = productos;
             this.recetas = recetas;
             cantidad_registros = productos.Rows.Count;
+            pgSettings.PrinterSettings.FromPage = 1;
+            pgSettings.PrinterSettings.ToPage = cantidad_registros;
             try {
                 printDoc.DefaultPageSettings = pgSettings;
                 PrintPreviewDialog preview = new PrintPreviewDialog();
