@@ -65,6 +65,8 @@ namespace Produccion
 
             try
             {
+                this.pgSettings.PrinterSettings.FromPage = 1;
+                this.pgSettings.PrinterSettings.ToPage = cantidad_registros;
                 printDoc.DefaultPageSettings = this.pgSettings;
                 PrintPreviewDialog preview = new PrintPreviewDialog();
                 preview.ClientSize = new System.Drawing.Size(800, 600);
@@ -569,6 +571,7 @@ namespace Produccion
             dt.Columns.Add("Medida");
             dt.Columns.Add("Kilos a producir");
             dt.Columns.Add("Total Batchs");
+            dt.Columns.Add("Linea Producción");
             return dt;
         }
 
@@ -582,6 +585,7 @@ namespace Produccion
             dt.Columns.Add("Cantidad Insumo");
             dt.Columns.Add("Medida");
             dt.Columns.Add("Total Equipo");
+            dt.Columns.Add("Tipo Equipo");
             return dt;
         }
     }
