@@ -100,8 +100,8 @@ namespace Produccion
                     recetaPT.ImportRow(drPC);
 
             }
-            decimal div = (totalizadoPT.Rows.Count * 5 + detallePC.Rows.Count) / lineas_por_hoja;
-            if (((totalizadoPT.Rows.Count * 5 + detallePC.Rows.Count) % lineas_por_hoja) != 0)
+            decimal div = (totalizadoPT.Rows.Count * 6 + detallePC.Rows.Count) / lineas_por_hoja;
+            if (((totalizadoPT.Rows.Count * 6 + detallePC.Rows.Count) % lineas_por_hoja) != 0)
                 total_hojas++;
             total_hojas += (int)Math.Truncate(div);
             PrintDialog printDialog = new PrintDialog();
@@ -134,7 +134,7 @@ namespace Produccion
         void printDoc_PrintPage(object sender, PrintPageEventArgs e)
         {
 
-            while (nro_hoja < pgSettings.PrinterSettings.FromPage) nro_hoja++;
+            while (nro_hoja < pgSettings.PrinterSettings.FromPage) { saltarHoja(); nro_hoja++; }
 
             if (nro_hoja >= pgSettings.PrinterSettings.FromPage && nro_hoja <= pgSettings.PrinterSettings.ToPage)
             {
@@ -268,6 +268,23 @@ namespace Produccion
                 }
                 else
                     e.HasMorePages = false;
+            }
+        }
+        private void saltarHoja()
+        {
+            int contLineas = 0;
+            while (contadorProductos < totalizadoPT.Rows.Count)
+            {
+                foreach (DataRow drReceta in recetaPT.Rows)
+                {
+                    if (totalizadoPT.Rows[contadorProductos]["Código Producto"].ToString() == drReceta["Código Producto"].ToString() &&
+                        totalizadoPT.Rows[contadorProductos]["Fecha Est Produccion"].ToString() == drReceta["Fecha Est Produccion"].ToString())
+                        contLineas++;
+                }
+                contadorProductos++;
+                contLineas += 6;
+                if (contLineas > lineas_por_hoja)
+                    break;
             }
         }
         RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
