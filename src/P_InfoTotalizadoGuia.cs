@@ -135,7 +135,7 @@ namespace Produccion
 
         void printDoc_PrintPage(object sender, PrintPageEventArgs e)
         {
-            while (nro_hoja < pgSettings.PrinterSettings.FromPage) { nro_hoja++; }
+            while (nro_hoja < pgSettings.PrinterSettings.FromPage) { totalAcumulado += TotalKilosHoja(nro_hoja); nro_hoja++; }
 
             if (!(nro_hoja < pgSettings.PrinterSettings.FromPage | nro_hoja > pgSettings.PrinterSettings.ToPage))
             {
@@ -246,6 +246,18 @@ namespace Produccion
                 } else e.HasMorePages = false;
 
             } //If paginación
+        }
+
+        private decimal TotalKilosHoja(int hoja)
+        {
+            int inicio;
+            if (hoja == 1) inicio = 0;
+            else inicio = (maxProductosHoja * (hoja - 1)) + 1;
+            int termino = maxProductosHoja * hoja;
+            decimal total = 0;
+            foreach (DataRow row in detalle.Rows)
+                if (detalle.Rows.IndexOf(row) >= inicio & detalle.Rows.IndexOf(row) <= termino) total += decimal.Parse(row["Total"].ToString());
+            return total;
         }
 
         RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
