@@ -498,7 +498,7 @@ namespace Produccion
                                 PosicionY += altoLetra * 2;
                             }
                     }
-                    if (esCompuesto)
+                    if (esCompuesto && detalleTrazabilidad != null)
                     {
                         foreach (DataRow row in detalleTrazabilidad.Rows)
                             if (dataTrazabilidad.Rows[contTrazabilidadInsumos]["Código Ingreso SubProducto"].ToString() == row["Código Ingreso"].ToString())
@@ -515,8 +515,7 @@ namespace Produccion
                                 PosicionY += altoLetra;
                                 e.Graphics.DrawString("Código de formato", fuente8, Brocha, inicioCOlumna1Col2, PosicionY);
                                 DateTime fecha = DateTime.Now;
-                                if (DateTime.TryParse(row["Código Formato"].ToString(), out fecha))
-                                    e.Graphics.DrawString(fecha.ToShortDateString(), fuente8, Brocha, inicioCOlumna2Col2, PosicionY);
+                                e.Graphics.DrawString(row["Código Formato"].ToString(), fuente8, Brocha, inicioCOlumna2Col2, PosicionY);
                                 e.Graphics.DrawLine(Pens.Black, rec.Left, PosicionY, rec.Right, PosicionY);
 
                                 PosicionY += altoLetra;
