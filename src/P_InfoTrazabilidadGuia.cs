@@ -198,7 +198,7 @@ namespace Produccion
                 e.Graphics.DrawString(": " + detalleGuia.Rows[nro_hoja - 1]["Cantidad"].ToString().Replace(",00",""), fuente18, lapiz, PosicionH2, PosicionY);
                 PosicionY += altoLetra * 2;
                 //Más páginas?
-                if (nro_hoja < cantidad_registros)
+                if (nro_hoja < cantidad_registros && nro_hoja < pgSettings.PrinterSettings.ToPage)
                 {
                     e.HasMorePages = true;
                     nro_hoja += 1;
