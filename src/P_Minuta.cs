@@ -55,6 +55,8 @@ namespace Produccion
             this.datos = datos;
             this.t = t;
             cantidad_registros = datos.Rows.Count;
+            pgSettings.PrinterSettings.FromPage = 1;
+            pgSettings.PrinterSettings.ToPage = int.MaxValue;
             try
             {
                 printDoc.DefaultPageSettings = pgSettings;
@@ -131,7 +133,7 @@ namespace Produccion
                 int contarLineas = 0;
                 while (i < cantidad_registros && contarLineas < 40)
                 {
-                    if (!datos.Rows[i]["DGVFechaConsumo"].ToString().Equals(datos.Rows[i + 1]["DGVFechaConsumo"].ToString())) contarLineas++;
+                    if (i + 1 < cantidad_registros && !datos.Rows[i]["DGVFechaConsumo"].ToString().Equals(datos.Rows[i + 1]["DGVFechaConsumo"].ToString())) contarLineas++;
                     i++; contarLineas++;
                 }
             }
