@@ -177,7 +177,8 @@ namespace Produccion {
             foreach (DataRow dr in detalleReferencias.Rows) {
                 num += dr["Número Documento"].ToString() + "T" + dr["Tipo Documento"].ToString() + ", ";
             }
-            num = num.Remove(num.Length - 2, 2);
+            if (num.Length >= 2)
+                num = num.Remove(num.Length - 2, 2);
             e.Graphics.DrawString("Documento N°: " + num, fuente, brocha, PosicionH + 5, (float)PosicionY);
             e.Graphics.DrawString("De: ", fuente, brocha, PosicionH + 450, (float)PosicionY);
             PosicionY += altoLetra * 2;
