@@ -48,6 +48,8 @@ namespace Produccion
             this.productos = productos;
             this.envasado = envasado;
             cantidad_registros = productos.Rows.Count;
+            pgSettings.PrinterSettings.FromPage = 1;
+            pgSettings.PrinterSettings.ToPage = cantidad_registros;
             try
             {
                 printDoc.DefaultPageSettings = pgSettings;
