@@ -155,6 +155,9 @@ namespace Produccion
                 if(ConexionSQL != null)
                     ConexionSQL.Dispose();
                 ConexionSQL = null;
+                if(ConexionSQL2 != null)
+                    ConexionSQL2.Dispose();
+                ConexionSQL2 = null;
             }
             catch
             {
