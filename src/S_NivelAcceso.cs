@@ -107,6 +107,7 @@ namespace Produccion
                     Produccion = false;
                     Ventas = false;
                     Facturas = false;
+                    Configuracion = false;
                     if (nombre_usuario != null)
                     {
                         System.Data.DataTable dt = new System.Data.DataTable();
