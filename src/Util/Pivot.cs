@@ -31,8 +31,11 @@ namespace Util
             foreach (string c in categoryColumns)
                 dt.Columns.Add(c, _Fuente.Columns[c].DataType);
             DataView orden = new DataView(_Fuente, string.Empty, string.Join(",", columnstoSkip.Select(c => "[" + c + "]")), DataViewRowState.CurrentRows);
+            string vacia = null;
             foreach (DataRow r in orden.ToTable(true, columnstoSkip).Rows)
-                if (!dt.Columns.Contains(clave(r, columnstoSkip)))
+                if (clave(r, columnstoSkip).Length == 0)
+                    vacia = vacia ?? dt.Columns.Add(string.Empty, typeof(int)).ColumnName;
+                else if (!dt.Columns.Contains(clave(r, columnstoSkip)))
                     dt.Columns.Add(clave(r, columnstoSkip), typeof(int));
             foreach (var fila in _Fuente.Rows.Cast<DataRow>().GroupBy(r => clave(r, categoryColumns)))
             {
@@ -40,7 +43,7 @@ namespace Util
                 foreach (string c in categoryColumns)
                     nueva[c] = fila.First()[c];
                 foreach (var celda in fila.GroupBy(r => clave(r, columnstoSkip)))
-                    nueva[celda.Key] = celda.Count(r => r[columnToSum] != System.DBNull.Value);
+                    nueva[celda.Key.Length == 0 ? vacia : celda.Key] = celda.Count(r => r[columnToSum] != System.DBNull.Value);
                 dt.Rows.Add(nueva);
             }
             return dt;
