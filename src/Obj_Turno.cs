@@ -92,7 +92,7 @@ namespace Obj_Produccion
                 string sMensajeFormato = "El tipo de jornada debe ser numerica.";
 
                 //el parametro value que llega a la funcion tiene la propiedad Text de un textbox
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? "null").ToString().Replace(".", separador);
                 string[] iTam = value.ToString().Split(separador.ToCharArray());
 
                 if (iTam.GetLength(0) > 0)
@@ -158,7 +158,7 @@ namespace Obj_Produccion
                 string sMensajeFormato = "La duracion del turno debe ser numerica.";
 
                 //el parametro value que llega a la funcion tiene la propiedad Text de un textbox
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? "null").ToString().Replace(".", separador);
                 string[] iTam = value.ToString().Split(separador.ToCharArray());
 
                 if (iTam.GetLength(0) > 0)

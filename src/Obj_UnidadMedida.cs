@@ -105,7 +105,7 @@ namespace Obj_Produccion
                 string sMensajeFormato = "El factor de conversion debe ser numerico.";
 
                 //el parametro value que llega a la funcion tiene la propiedad Text de un textbox
-                value = value.ToString().Replace(".", separador);
+                value = (value ?? "null").ToString().Replace(".", separador);
                 string[] iTam = value.ToString().Split(separador.ToCharArray());
 
                 if (iTam.GetLength(0) > 0)
