@@ -411,7 +411,7 @@ namespace Produccion
             }
             catch
             {
-                trans.Rollback();
+                if (trans != null) trans.Rollback();
                 throw new S_Excepcion("E", "Error al guardar la devolución");
             }
             finally

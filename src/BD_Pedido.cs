@@ -152,7 +152,7 @@ namespace Produccion
             }
             catch (Exception e)
             {
-                transaction.Rollback();
+                if (transaction != null) transaction.Rollback();
                 throw new Exception("No se puede guardar el pedido.", e);
             }
             finally
@@ -230,7 +230,7 @@ namespace Produccion
             }
             catch (Exception e)
             {
-                transaction.Rollback();
+                if (transaction != null) transaction.Rollback();
                 throw new Exception("No se puede guardar el pedido.", e);
             }
             finally
