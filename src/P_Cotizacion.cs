@@ -13,7 +13,7 @@ namespace Produccion
         private readonly float altoArial = 1.533203f;
         private float altoLetra;
         private PrintDocument printDoc = new PrintDocument();
-        private PaperSize papel = new PaperSize();
+        private PaperSize papel = new PaperSize("Carta", 850, 1100);
         private PageSettings pgSettings = new PageSettings();
 
         private DataTable datos; private int cantidad_registros;

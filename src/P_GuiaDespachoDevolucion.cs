@@ -14,7 +14,7 @@ namespace Produccion
         int cantidad_registros;
         int nro_hoja, i;
         PrintDocument printDoc = new PrintDocument();
-        PaperSize papel = new PaperSize();
+        PaperSize papel = new PaperSize("Carta", 850, 1100);
         PageSettings pgSettings = new PageSettings();
         Font fuente14B = new Font("Microsoft Sans Serif", 14, FontStyle.Bold);
         Font fuente10 = new Font("Microsoft Sans Serif", 10);

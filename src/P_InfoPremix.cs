@@ -22,7 +22,7 @@ namespace Produccion
         int nro_hoja;
 
         PrintDocument printDoc = new System.Drawing.Printing.PrintDocument();
-        PaperSize papel = new System.Drawing.Printing.PaperSize();
+        PaperSize papel = new System.Drawing.Printing.PaperSize("Carta", 850, 1100);
         PageSettings pgSettings = new PageSettings();
 
         Font fuente6 = new Font("Arial", 6, FontStyle.Regular);

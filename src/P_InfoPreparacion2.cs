@@ -15,7 +15,7 @@ namespace Produccion
     public class P_InfoPreparacion2
     {
         private PrintDocument printDoc = new PrintDocument();
-        private PaperSize papel = new PaperSize();
+        private PaperSize papel = new PaperSize("Carta", 850, 1100);
         private PageSettings pgSettings = new PageSettings();
         private float PosicionY;
 

@@ -18,7 +18,7 @@ namespace Produccion
         Obj_Produccion.Obj_Tiempo t;
 
         PrintDocument printDoc = new PrintDocument();
-        PaperSize papel = new PaperSize();
+        PaperSize papel = new PaperSize("Carta", 850, 1100);
         PageSettings pgSettings = new PageSettings();
 
         private Font fuente14B = new Font("Arial", 14, FontStyle.Bold);

@@ -13,7 +13,7 @@ namespace Produccion
         #region Propiedades
         //Objetos Locales
         PrintDocument printDoc = new PrintDocument();
-        PaperSize papel = new PaperSize();
+        PaperSize papel = new PaperSize("Carta", 850, 1100);
         PageSettings pgSettings = new PageSettings();
         Font fuente14B = new Font("Arial", 14, FontStyle.Bold);
         Font fuente10 = new Font("Arial", 10);
