@@ -78,10 +78,10 @@ namespace Produccion
                 if (DGVCodRetencionItem > 0)
                 {
                     string prefijo = DGVCodRetencionItem.ToString().Substring(0, Math.Min(2, DGVCodRetencionItem.ToString().Length));
-                    List<h<int, string>> list = Enum.GetValues(typeof(CodigoProductoCambioSujeto))
+                    List<CodigoNombre<int, string>> list = Enum.GetValues(typeof(CodigoProductoCambioSujeto))
                                           .Cast<CodigoProductoCambioSujeto>()
                                           .Where(p => ((int)p).ToString().StartsWith(prefijo))
-                                          .Select(p => new h<int, string>((int)p, p.GetDescription()))
+                                          .Select(p => new CodigoNombre<int, string>((int)p, p.GetDescription()))
                                           .ToList();
                     DataGridViewComboBoxCell _dgvValorCodigo = (DataGridViewComboBoxCell)nuevaFila.Cells["DGVValorCodigo"];
                     _dgvValorCodigo.DisplayMember = "Nombre";
@@ -97,7 +97,7 @@ namespace Produccion
                     else
                     {
                         nuevaFila.Cells["DGVTipoCodigo"].Value = string.Empty;
-                        List<h<int, string>> blankList = new List<h<int, string>> { new h<int, string>(0, "") };
+                        List<CodigoNombre<int, string>> blankList = new List<CodigoNombre<int, string>> { new CodigoNombre<int, string>(0, "") };
                         _dgvValorCodigo.DataSource = blankList;
                         _dgvValorCodigo.Value = 0;
                     }
@@ -107,7 +107,7 @@ namespace Produccion
                     DataGridViewComboBoxCell _dgvValorCodigo = (DataGridViewComboBoxCell)nuevaFila.Cells["DGVValorCodigo"];
                     _dgvValorCodigo.DisplayMember = "Nombre";
                     _dgvValorCodigo.ValueMember = "Codigo";
-                    List<h<int, string>> blankList = new List<h<int, string>> { new h<int, string>(0, "") };
+                    List<CodigoNombre<int, string>> blankList = new List<CodigoNombre<int, string>> { new CodigoNombre<int, string>(0, "") };
                     _dgvValorCodigo.DataSource = blankList;
                     _dgvValorCodigo.Value = string.IsNullOrEmpty(dr["Valor Código"]?.ToString()) ? 0 : Convert.ToInt32(dr["Valor Código"]);
                 }

@@ -82,10 +82,10 @@ namespace Produccion
         }
 
         /// <summary>Los valores de un enum como código y nombre, con el código 0 en blanco (si se pide y el enum no lo tiene).</summary>
-        private static System.Collections.Generic.List<h<int, string>> listaCodigos<T>(Func<T, string> nombre, bool conCero = true) where T : Enum
+        private static System.Collections.Generic.List<CodigoNombre<int, string>> listaCodigos<T>(Func<T, string> nombre, bool conCero = true) where T : Enum
         {
-            var l = Enum.GetValues(typeof(T)).Cast<T>().Select(x => new h<int, string>(Convert.ToInt32(x), nombre(x))).ToList();
-            if (conCero && !l.Any(x => x.Codigo == 0)) l.Insert(0, new h<int, string>(0, string.Empty));
+            var l = Enum.GetValues(typeof(T)).Cast<T>().Select(x => new CodigoNombre<int, string>(Convert.ToInt32(x), nombre(x))).ToList();
+            if (conCero && !l.Any(x => x.Codigo == 0)) l.Insert(0, new CodigoNombre<int, string>(0, string.Empty));
             return l;
         }
 

@@ -3,12 +3,12 @@ namespace Util
     /// <summary>
     /// Par código-nombre para listas de combos (DisplayMember "Nombre", ValueMember "Codigo").
     /// </summary>
-    public class h<T1, T2>
+    public class CodigoNombre<T1, T2>
     {
         private T1 _Codigo;
         private T2 _Nombre;
 
-        public h(T1 codigo, T2 nombre)
+        public CodigoNombre(T1 codigo, T2 nombre)
         {
             _Codigo = codigo;
             _Nombre = nombre;
