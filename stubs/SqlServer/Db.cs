@@ -62,7 +62,7 @@ class Db
     /// <summary>Text columns of CREATE TABLE compare without case, as in SQL Server's usual collation.</summary>
     static string NoCase(string s)
     {
-        var t = T.Lex(s);
+        var t = TSql.Lex(s);
         if (t.Count < 3 || !t[0].Is("create") || !t[1].Is("table")) return s;
         for (int i = t.Count - 3; i >= 0; i--)
             if (t[i].T == "(" && t[i + 1].Is("max") && t[i + 2].T == ")") t.RemoveRange(i, 3);
@@ -72,17 +72,17 @@ class Db
             o.Add(t[i]);
             if (t[i].T == "(") d++; else if (t[i].T == ")") d--;
             if (d != 1 || !t[i].Is("varchar", "nvarchar", "char", "nchar", "text", "ntext", "clob") || i == 0 || t[i - 1].T == "," || t[i - 1].T == "(") continue;
-            if (i + 1 < t.Count && t[i + 1].T == "(") { int c = T.Close(t, i + 1); o.AddRange(t.GetRange(i + 1, c - i)); i = c; }
+            if (i + 1 < t.Count && t[i + 1].T == "(") { int c = TSql.Close(t, i + 1); o.AddRange(t.GetRange(i + 1, c - i)); i = c; }
             if (i + 1 < t.Count && !t[i + 1].Is("collate")) o.Add(new('w', "COLLATE NOCASE"));
         }
-        return T.Join(o);
+        return TSql.Join(o);
     }
 
     // ---- T-SQL functions the program's statements use ----
     public static DateTime? Date(object v)
     {
         if (v is not string s) return null;
-        s = T.Iso(s) ?? s;
+        s = TSql.Iso(s) ?? s;
         return DateTime.TryParse(s, Inv, DateTimeStyles.None, out var d) ? d : null;
     }
     static string Txt(DateTime? d) => d?.ToString("yyyy-MM-dd HH:mm:ss", Inv);
@@ -203,7 +203,7 @@ class Db
                 }
                 if (rc != raw.SQLITE_DONE) throw Err(raw.sqlite3_errmsg(H).utf8_to_string());
                 string text = raw.sqlite3_sql(st).utf8_to_string();
-                var first = T.Lex(text.Length > 40 ? text[..40] : text).FirstOrDefault();
+                var first = TSql.Lex(text.Length > 40 ? text[..40] : text).FirstOrDefault();
                 if (first.Is("create", "drop", "alter")) schemas.Clear();
                 if (w == null) continue;
                 if (n > 0) w.Result(Cols(st, text, rows), rows);
@@ -222,9 +222,9 @@ class Db
             string name = raw.sqlite3_column_name(st, i).utf8_to_string(), decl = raw.sqlite3_column_decltype(st, i).utf8_to_string();
             if (decl == null)
             {
-                sel ??= T.Select(T.Lex(sql));
+                sel ??= TSql.Select(TSql.Lex(sql));
                 var (items, from) = sel.Value;
-                decl = items.TryGetValue(name, out var e) ? T.Type(e, from, ColType) : ColType(null, name, from);
+                decl = items.TryGetValue(name, out var e) ? TSql.Type(e, from, ColType) : ColType(null, name, from);
             }
             var c = FromDecl(decl) ?? Infer(rows, i);
             c.Name = name;
@@ -277,11 +277,11 @@ class Db
         foreach (var r in cols) s[(string)r[0]] = r[1] is string ty && ty != "" && ty != "NUM" ? ty : null;
         if (def.Count > 0 && def[0][0] is string sql)
         {
-            var x = T.Lex(sql);
+            var x = TSql.Lex(sql);
             int a = x.FindIndex(k => k.Is("as"));
-            var (items, from) = T.Select(x.GetRange(a + 1, x.Count - a - 1));
+            var (items, from) = TSql.Select(x.GetRange(a + 1, x.Count - a - 1));
             foreach (var (n, e) in items)
-                if (T.Type(e, from, (q, c, f) => ColType(q, c, f, depth + 1)) is string ty) s[n] = ty;
+                if (TSql.Type(e, from, (q, c, f) => ColType(q, c, f, depth + 1)) is string ty) s[n] = ty;
         }
         return s;
     }
@@ -303,7 +303,7 @@ class Db
     /// <summary>Runs a T-SQL batch; false when a statement failed (its error is in w).</summary>
     public bool Batch(string text, Dictionary<string, object> p, Tds w, Session s)
     {
-        foreach (var x in T.Split(T.Lex(text)))
+        foreach (var x in TSql.Split(TSql.Lex(text)))
             try
             {
                 if (x[0].Is("exec", "execute") && x.Count > 1 && !x[1].Is("as")) Exec(x, p, w);
@@ -312,7 +312,7 @@ class Db
                 else if (x[0].Is("commit")) Commit();
                 else if (x[0].Is("rollback")) Rollback();
                 else if (!x[0].Is("exec", "execute", "revert", "print", "declare", "use"))
-                    Run(T.Rewrite(x, s.AnsiOff, Tran), p, w);
+                    Run(TSql.Rewrite(x, s.AnsiOff, Tran), p, w);
             }
             catch (SqlErr e)
             {
@@ -330,12 +330,12 @@ class Db
         for (i++; i + 1 < x.Count && x[i].T == "."; i += 2) name = x[i + 1].N;
         var a = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         if (i < x.Count)
-            foreach (var arg in T.Args(x.GetRange(i, x.Count - i)))
+            foreach (var arg in TSql.Args(x.GetRange(i, x.Count - i)))
             {
                 var e = arg.Where(t => !t.Is("output", "out")).ToList();
                 if (e.Count == 0 || !e[0].T.StartsWith('@')) continue;
                 var vals = new List<object[]>();
-                Run("select " + T.Rewrite(e.Count > 2 && e[1].T == "=" ? e.GetRange(2, e.Count - 2) : e, false, Tran), p, new Tds { Rows = vals });
+                Run("select " + TSql.Rewrite(e.Count > 2 && e[1].T == "=" ? e.GetRange(2, e.Count - 2) : e, false, Tran), p, new Tds { Rows = vals });
                 a[e[0].T] = vals[0][0];
             }
         Proc(name, a, w);

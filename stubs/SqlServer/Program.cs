@@ -172,7 +172,7 @@ class Session
         while (r.P < d.Length)
         {
             int nl = r.U16();
-            string name = nl == 0xFFFF ? (r.U16() == 10 ? "sp_executesql" : "?") : T.Lex(r.Str(nl)).Last(t => t.Name).N;
+            string name = nl == 0xFFFF ? (r.U16() == 10 ? "sp_executesql" : "?") : TSql.Lex(r.Str(nl)).Last(t => t.Name).N;
             r.U16();
             var ps = new List<(string n, object v)>();
             while (r.P < d.Length && d[r.P] < 0x80) { string n = r.Str(r.U8()); r.U8(); ps.Add((n, r.Val())); }
@@ -254,7 +254,7 @@ class Rd
                 else { n = big ? I32() : U16(); b = n == (big ? -1 : 0xFFFF) ? null : Take(n); }
                 if (b == null || !txt) return b;
                 var s = t is 0xA7 or 0xAF or 0x23 ? Encoding.GetEncoding(1252).GetString(b) : Encoding.Unicode.GetString(b);
-                return T.Iso(s) ?? s;
+                return TSql.Iso(s) ?? s;
         }
         throw new SqlErr("Unsupported parameter type " + t);
     }

@@ -14,7 +14,7 @@ record struct Tok(char K, string T)
     public string N => K == 'q' ? T[1..^1].Replace(T[0] == '[' ? "]]" : "\"\"", T[0] == '[' ? "]" : "\"") : T;
 }
 
-static class T
+static class TSql
 {
     public static List<Tok> Lex(string s)
     {
