@@ -923,9 +923,9 @@ namespace Produccion
                 // =========================================================================
                 decimal factorEmpaque = 0m;
                 if (drActual.Table.Columns.Contains("Factor") && drActual["Factor"] != DBNull.Value &&
-                    decimal.TryParse(drActual["Factor"].ToString(), out decimal factorQuimico) && factorQuimico > 0)
+                    decimal.TryParse(drActual["Factor"].ToString(), out decimal factorFila) && factorFila > 0)
                 {
-                    factorEmpaque = factorQuimico;
+                    factorEmpaque = factorFila;
                 }
                 else if (rowActual.Cells[colFactorName].Value != null &&
                          decimal.TryParse(rowActual.Cells[colFactorName].Value.ToString(), out decimal factorGrilla) &&
@@ -1149,8 +1149,8 @@ namespace Produccion
                             return false;
                         }
 
-                        decimal totalCalculadoConFactorIzq = (cajasVal * factorPrevio) + sueltasVal;
-                        if (uds != totalCalculadoConFactorIzq)
+                        decimal totalConFactorPrevio = (cajasVal * factorPrevio) + sueltasVal;
+                        if (uds != totalConFactorPrevio)
                         {
                             rowView.DefaultCellStyle.BackColor = Color.FromArgb(255, 200, 200);
                             new Util.Mensaje(Util.TipoMensaje.Alerta, $"En '{etiquetaFila}' (Fila {rt}): El total ({uds:G29} un) no coincide con las {cajasVal:G29} cajas e indicación de sueltas para el empaque de {factorPrevio:G29} un/caja.", null, ownerForm);

@@ -183,8 +183,8 @@ namespace Produccion
 
                                 // SE AGREGAN CANTIDAD, FECHA ENVASADO Y FECHA DESPACHO (ENVASADO) AL DT 
                                 dr_receta["Cantidad Producto"] = dr["Cantidad Pedida"];
-                                if (DateTime.TryParse(dr["Fecha Despacho"].ToString(), out DateTime dt_))
-                                    dr_receta["Fecha Despacho"] = dt_.ToShortDateString();
+                                if (DateTime.TryParse(dr["Fecha Despacho"].ToString(), out DateTime fechaDespacho))
+                                    dr_receta["Fecha Despacho"] = fechaDespacho.ToShortDateString();
                                 else dr_receta["Fecha Despacho"] = dr["Fecha Despacho"];
 
                                 dr_receta["Fecha Est Produccion"] = Convert.ToDateTime(dr["Fecha Est Produccion"].ToString()).ToShortDateString();

@@ -127,8 +127,8 @@ namespace Produccion
                 {
                     if (row.Cells[DGVCodOtraMoneda.Name].Value == null || string.IsNullOrEmpty(row.Cells[DGVCodOtraMoneda.Name].Value?.ToString()))
                     {
-                        if (Enum.TryParse(monedaHeredada, out dte.Tipos.TipoMoneda moedaSAT))
-                            row.Cells[DGVCodOtraMoneda.Name].Value = (int)moedaSAT;
+                        if (Enum.TryParse(monedaHeredada, out dte.Tipos.TipoMoneda tipoMoneda))
+                            row.Cells[DGVCodOtraMoneda.Name].Value = (int)tipoMoneda;
                         else
                             row.Cells[DGVCodOtraMoneda.Name].Value = 0;
                     }
@@ -620,8 +620,8 @@ namespace Produccion
             foreach (DataGridViewRow row in dataGridView_referencias.Rows)
             {
                 if (row.IsNewRow) continue;
-                var val__ = row.Cells[DGVTipoDT.Name].Value;
-                if (val__ != null && (val__.ToString() == "46" || val__.ToString() == "45")) { esNotaRef45o46 = true; break; }
+                var tipoDT = row.Cells[DGVTipoDT.Name].Value;
+                if (tipoDT != null && (tipoDT.ToString() == "46" || tipoDT.ToString() == "45")) { esNotaRef45o46 = true; break; }
             }
 
             // Si hay referencia a documento 45/46 o retenciones, éstas se restan del total y el IVA no retenido es la diferencia

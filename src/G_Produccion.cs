@@ -338,19 +338,19 @@ namespace Produccion
         /// <summary>
         /// AGREGA UN FORMATO DE UN PEDIDO A LA PRODUCCIÓN POR UNIDADES, CON EL SIGUIENTE BATCH DEL EQUIPO Y DÍA.
         /// </summary>
-        private void agregarUnidades(DataRow o, object codFormato, object tamano, object unidad, object cantidad, object fechaProduccion, object fechaDespacho)
+        private void agregarUnidades(DataRow pedido, object codFormato, object tamano, object unidad, object cantidad, object fechaProduccion, object fechaDespacho)
         {
             DataTable dt = (DataTable)dataGridView_produccionUnidades.DataSource;
-            DataRow igual = dt.AsEnumerable().FirstOrDefault(r => r.RowState != DataRowState.Deleted && r["Código Producto"].ToString() == o["Código Producto"].ToString());
+            DataRow igual = dt.AsEnumerable().FirstOrDefault(r => r.RowState != DataRowState.Deleted && r["Código Producto"].ToString() == pedido["Código Producto"].ToString());
             DataRow eq = igual != null ? equipo(igual["Código Equipo"]) : equipos.Rows.Cast<DataRow>().FirstOrDefault();
-            DataRow l = lineas.AsEnumerable().FirstOrDefault(r => r["Código Linea"].ToString() == o["Código Linea"].ToString());
+            DataRow linea = lineas.AsEnumerable().FirstOrDefault(r => r["Código Linea"].ToString() == pedido["Código Linea"].ToString());
             object codEquipo = eq == null ? DBNull.Value : eq["Código Equipo"];
             DataTable nuevo = ghp.getDTProduccionFormato();
-            nuevo.Rows.Add(o["Código Pedido"], DBNull.Value, ti.NumeroSemana, ti.Anio, o["Código Producto"], codFormato, o["Producto"], tamano, string.Format("{0:0.###} {1}", tamano, unidad),
+            nuevo.Rows.Add(pedido["Código Pedido"], DBNull.Value, ti.NumeroSemana, ti.Anio, pedido["Código Producto"], codFormato, pedido["Producto"], tamano, string.Format("{0:0.###} {1}", tamano, unidad),
                 decimal.ToInt32(decimal.Round(Convert.ToDecimal(cantidad))), igual == null ? DBNull.Value : igual["Temperatura Cocción"],
                 igual == null ? DBNull.Value : igual["Tiempo Cocción"], fechaProduccion, fechaDespacho, DBNull.Value, codEquipo,
                 eq == null ? DBNull.Value : eq["Descripción"], eq == null ? DBNull.Value : eq["Cantidad Bolsas"], siguienteBatch(dt, codEquipo, fechaProduccion),
-                true, false, false, o["Código Linea"], l == null ? DBNull.Value : l["Linea Producción"]);
+                true, false, false, pedido["Código Linea"], linea == null ? DBNull.Value : linea["Linea Producción"]);
             ghp.agregaProduccionFormato(dataGridView_produccionUnidades, nuevo, dataGridView_produccionUnidades.Rows.Count + 1, DGVUEquipo);
             DataRow agregada = dt.Rows[dt.Rows.Count - 1];
             agregada["Unidad Medida"] = unidad;

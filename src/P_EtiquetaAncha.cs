@@ -138,7 +138,7 @@ namespace Produccion
 
         private void printDoc_PrintPage(object sender, PrintPageEventArgs e)
         {
-            int W = (int)e.PageSettings.PrintableArea.Top;
+            int margenSuperior = (int)e.PageSettings.PrintableArea.Top;
             int PosicionColumna1 = 30 - (int)e.PageSettings.PrintableArea.Left;
             int PosicionColumna2 = (int)e.PageSettings.PrintableArea.Right - 10 - (int)e.PageSettings.PrintableArea.Left;
             int PaperHigh = e.PageSettings.PaperSize.Height;
@@ -153,7 +153,7 @@ namespace Produccion
             float altoFuente5 = altoArial * fuente5.Size;
             float altoFuente4 = altoArial * fuente4.Size;
 
-            PosicionY = W;
+            PosicionY = margenSuperior;
 
             float posicionRef = PosicionY;
             int columna1y3 = PosicionColumna1 + 110;

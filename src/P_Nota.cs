@@ -197,8 +197,8 @@ namespace Produccion
             }
             PosicionY += altoLetra * 1.5F;
             string lstFacturas = "";
-            foreach (DataRow fctrs in facturas.Rows)
-                lstFacturas += fctrs["Número Documento"].ToString() + ",";
+            foreach (DataRow factura in facturas.Rows)
+                lstFacturas += factura["Número Documento"].ToString() + ",";
             if (lstFacturas.Length > 0)
                 lstFacturas = lstFacturas.Remove(lstFacturas.Length - 1, 1);
             if (conLeyenda)

@@ -35,10 +35,10 @@ namespace Util
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = ShowInTaskbar = false;
             StartPosition = owner == null ? FormStartPosition.CenterScreen : FormStartPosition.CenterParent;
-            Size alto = TextRenderer.MeasureText(texto ?? string.Empty, Font, new Size(400, 0), TextFormatFlags.WordBreak);
+            Size medida = TextRenderer.MeasureText(texto ?? string.Empty, Font, new Size(400, 0), TextFormatFlags.WordBreak);
             Controls.Add(new PictureBox { Image = icono.ToBitmap(), Size = new Size(32, 32), Location = new Point(15, 15) });
-            Controls.Add(new Label { Text = texto, Location = new Point(60, 15), Size = new Size(400, alto.Height + 5) });
-            int y = Math.Max(57, alto.Height + 30);
+            Controls.Add(new Label { Text = texto, Location = new Point(60, 15), Size = new Size(400, medida.Height + 5) });
+            int y = Math.Max(57, medida.Height + 30);
             if (ex != null)
             {
                 string detalle = string.IsNullOrEmpty(ex.Source) ? string.Empty : ex.Source + Environment.NewLine;

@@ -48,8 +48,8 @@ namespace dte
             string status = r.SelectSingleNode("//STATUS")?.InnerText;
             string[] mensajes = { "Envío recibido por el SII (Upload OK).", "El usuario que envía no tiene permiso para enviar.", "Error en el tamaño del archivo.",
                 "Archivo cortado.", "", "No está autenticado.", "Empresa no autorizada a enviar archivos.", "Esquema inválido.", "Error en la firma del documento.", "Sistema bloqueado." };
-            int.TryParse(status, out int e);
-            return new List<string> { respuesta, e >= 0 && e < mensajes.Length && mensajes[e] != "" && status != null ? mensajes[e] : "Error interno del SII (estado " + status + ")." };
+            int.TryParse(status, out int codigo);
+            return new List<string> { respuesta, codigo >= 0 && codigo < mensajes.Length && mensajes[codigo] != "" && status != null ? mensajes[codigo] : "Error interno del SII (estado " + status + ")." };
         }
 
         /// <summary>Llama a un servicio web (SOAP) del SII y devuelve el XML de su respuesta (SII:RESPUESTA).</summary>
