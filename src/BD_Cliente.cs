@@ -187,16 +187,16 @@ namespace Produccion
                 if (opcion == Opciones.NUEVO)
                     command.Parameters.AddWithValue("@COD_CONTACTO", DBNull.Value);
                 else
-                    command.Parameters.AddWithValue("@COD_CONTACTO", (object)co.CodContacto ?? DBNull.Value);
-                command.Parameters.AddWithValue("@COD_CLIENTE", (object)cli.CodCliente ?? DBNull.Value);
-                command.Parameters.AddWithValue("@NOMBRE_CONTACTO", (object)co.NombreContacto ?? string.Empty);
-                command.Parameters.AddWithValue("@DIRECCION", (object)co.Direccion ?? string.Empty);
-                command.Parameters.AddWithValue("@COMUNA", (object)co.Comuna ?? string.Empty);
+                    command.Parameters.AddWithValue("@COD_CONTACTO", co.CodContacto ?? DBNull.Value);
+                command.Parameters.AddWithValue("@COD_CLIENTE", cli.CodCliente ?? DBNull.Value);
+                command.Parameters.AddWithValue("@NOMBRE_CONTACTO", co.NombreContacto ?? string.Empty);
+                command.Parameters.AddWithValue("@DIRECCION", co.Direccion ?? string.Empty);
+                command.Parameters.AddWithValue("@COMUNA", co.Comuna ?? string.Empty);
                 command.Parameters.AddWithValue("@TELEFONO1", (object)co.Telefono1 ?? string.Empty);
                 command.Parameters.AddWithValue("@TELEFONO2", (object)co.Telefono2 ?? string.Empty);
-                command.Parameters.AddWithValue("@FAX", (object)co.Fax ?? string.Empty);
-                command.Parameters.AddWithValue("@EMAIL", (object)co.Email ?? string.Empty);
-                command.Parameters.AddWithValue("@VIGENTE", (object)co.Vigente ?? DBNull.Value);
+                command.Parameters.AddWithValue("@FAX", co.Fax ?? string.Empty);
+                command.Parameters.AddWithValue("@EMAIL", co.Email ?? string.Empty);
+                command.Parameters.AddWithValue("@VIGENTE", co.Vigente ?? DBNull.Value);
                 command.Parameters.AddWithValue("@OPCION", opcion.ToString());
                 command.ExecuteNonQuery();
             }

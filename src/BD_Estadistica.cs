@@ -318,8 +318,8 @@ namespace Produccion
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = S_ConexionBD.getConexion();
             cmd.CommandText = " exec dbo.getResumenCostosGenerales @desde, @hasta";
-            cmd.Parameters.Add("@desde", SqlDbType.VarChar).Value = Convert.ToString((object)o.FechaDesde);
-            cmd.Parameters.Add("@hasta", SqlDbType.VarChar).Value = Convert.ToString((object)o.FechaHasta);
+            cmd.Parameters.Add("@desde", SqlDbType.VarChar).Value = Convert.ToString(o.FechaDesde);
+            cmd.Parameters.Add("@hasta", SqlDbType.VarChar).Value = Convert.ToString(o.FechaHasta);
             return new S_ConsultasGenericas()
                 .Consultas_2_Dimensiones_DT(cmd);
         }

@@ -18,8 +18,8 @@ namespace Produccion
                 conn.Open();
 
                 SqlCommand cmd = new SqlCommand("exec dbo.crearCodigoProduccion @SEMANA, @ANIO", conn);
-                cmd.Parameters.AddWithValue("@SEMANA", (object)t.NumeroSemana ?? DBNull.Value);
-                cmd.Parameters.AddWithValue("@ANIO", (object)t.Anio ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@SEMANA", t.NumeroSemana ?? DBNull.Value);
+                cmd.Parameters.AddWithValue("@ANIO", t.Anio ?? DBNull.Value);
                 SqlDataReader reader = cmd.ExecuteReader();
 
                 while (reader.Read())
@@ -210,9 +210,9 @@ namespace Produccion
                 foreach (Obj_Produccion.Obj_Produccion p in lineas)
                 {
                     SqlCommand cmd = new SqlCommand("exec dbo.calcula_produccion @SEMANA, @ANIO, @COD_LINEA;", myConnection);
-                    cmd.Parameters.AddWithValue("@SEMANA", (object)t.NumeroSemana ?? DBNull.Value);
-                    cmd.Parameters.AddWithValue("@ANIO", (object)t.Anio ?? DBNull.Value);
-                    cmd.Parameters.AddWithValue("@COD_LINEA", (object)p.CodLinea ?? DBNull.Value);
+                    cmd.Parameters.AddWithValue("@SEMANA", t.NumeroSemana ?? DBNull.Value);
+                    cmd.Parameters.AddWithValue("@ANIO", t.Anio ?? DBNull.Value);
+                    cmd.Parameters.AddWithValue("@COD_LINEA", p.CodLinea ?? DBNull.Value);
                     cmd.ExecuteNonQuery();
                 }
             }
@@ -406,9 +406,9 @@ namespace Produccion
                 " select [Código Equipo], [Código Producción], [Fecha Producción], [Código Producto], [Producto], [Código Insumo],"
                 + " [Insumo], [Cantidad Insumo], [Medida]  from getProduccionReceta where [Código Producción]=[Código Producción] and [Código Equipo]=@COD_EQUIPO"
                 + " and [Código Producto]=@COD_PRODUCTO and [Fecha Producción]=@FECHA_PRODUCCION";
-            cmd.Parameters.AddWithValue("@COD_EQUIPO", (object)codE.CodEquipo ?? DBNull.Value);
-            cmd.Parameters.AddWithValue("@COD_PRODUCTO", (object)codPt.CodProducto ?? DBNull.Value);
-            cmd.Parameters.AddWithValue("@FECHA_PRODUCCION", (object)produccion.FechaProduccion ?? DBNull.Value);
+            cmd.Parameters.AddWithValue("@COD_EQUIPO", codE.CodEquipo ?? DBNull.Value);
+            cmd.Parameters.AddWithValue("@COD_PRODUCTO", codPt.CodProducto ?? DBNull.Value);
+            cmd.Parameters.AddWithValue("@FECHA_PRODUCCION", produccion.FechaProduccion ?? DBNull.Value);
 
             S_ConsultasGenericas cons = new S_ConsultasGenericas();
             return cons.Consultas_2_Dimensiones_DT(cmd);

@@ -246,7 +246,7 @@ namespace Produccion
                     decimal.TryParse(obj_prod.Merma.ToString(), out merma);
                     decimal valor = 0;
                     decimal.TryParse(textBox_kilosReceta.Text, out valor);
-                    valor = decimal.Round((valor / ((decimal)1 - merma)), 2, MidpointRounding.AwayFromZero);
+                    valor = decimal.Round((valor / (1m - merma)), 2, MidpointRounding.AwayFromZero);
                     textBox_kilosReceta.Text = valor.ToString();
                     button_calcularReceta_Click(sender, e);
                 }

@@ -311,8 +311,8 @@ namespace Produccion
 
                         // generar documento electrónico
                         envioDTE = ghn.getEnvioDTE(nota, cl, empresa);
-                        nota.DTE = ((List<dte.DTE>)envioDTE.DTEincluidos)[0].DTETimbradoFirmado;
-                        nota.TED = ((List<dte.DTE>)envioDTE.DTEincluidos)[0].TimbreTED;
+                        nota.DTE = envioDTE.DTEincluidos[0].DTETimbradoFirmado;
+                        nota.TED = envioDTE.DTEincluidos[0].TimbreTED;
 
                         envioObjeto.EnvioDTEXML = envioDTE.EnvioDTEFirmado.OuterXml;
                         envioObjeto.RutEmisor = envioDTE.Caratula.RutEmisor;

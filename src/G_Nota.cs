@@ -475,7 +475,7 @@ namespace Produccion
                 dr["Total"] = 0m;
                 dr["Razón Referencia"] = string.IsNullOrEmpty(docRefObj.RazonReferencia?.ToString()) ? (object)DBNull.Value : docRefObj.RazonReferencia;
                 dr["Nombre Archivo"] = string.IsNullOrEmpty(docRefObj.NombreArchivoReferencia?.ToString()) ? (object)DBNull.Value : docRefObj.NombreArchivoReferencia;
-                dr["Archivo PDF"] = (object)docRefObj.ArchivoPDF ?? DBNull.Value;
+                dr["Archivo PDF"] = docRefObj.ArchivoPDF ?? DBNull.Value;
 
                 dt.Rows.Add(dr);
 

@@ -231,11 +231,11 @@ namespace Produccion
             e.Graphics.DrawString("Sábado", fuente9B, MyBrush, getRectangleF(int_Sabado, PosicionY, int_Total - int_Sabado, altoLetra), forma);
             e.Graphics.DrawString("Total", fuente9B, MyBrush, getRectangleF(int_Total, PosicionY, rectEncabezado.Right - int_Total, altoLetra), forma);
             PosicionY += altoLetra;
-            e.Graphics.DrawLine(Pens.Black, (int)rectEncabezado.Left, PosicionY, (int)rectEncabezado.Right, PosicionY);
+            e.Graphics.DrawLine(Pens.Black, rectEncabezado.Left, PosicionY, rectEncabezado.Right, PosicionY);
 
             for (int lin = 0; lin < maxProductosHoja && (nro_hoja-1) * maxProductosHoja + lin < cantidad_registros; lin++)
             {
-                e.Graphics.DrawLine(Pens.Black, (int)rectEncabezado.Left, PosicionY, (int)rectEncabezado.Right, PosicionY);
+                e.Graphics.DrawLine(Pens.Black, rectEncabezado.Left, PosicionY, rectEncabezado.Right, PosicionY);
                 e.Graphics.DrawString(detalle.Rows[(nro_hoja - 1) * maxProductosHoja + lin]["Equipo"].ToString(), fuente8, MyBrush, getRectangleF(int_Equipo, PosicionY, int_Batch - int_Equipo, altoLetra));
                 e.Graphics.DrawString(detalle.Rows[(nro_hoja - 1) * maxProductosHoja + lin]["Batch Número"].ToString(), fuente8, MyBrush, getRectangleF(int_Batch, PosicionY, int_Producto - int_Batch, altoLetra), forma);
                 e.Graphics.DrawString(detalle.Rows[(nro_hoja - 1) * maxProductosHoja + lin]["Producto"].ToString(), fuente8, MyBrush, getRectangleF(int_Producto, PosicionY, int_Formato - int_Producto, altoLetra));

@@ -106,10 +106,10 @@ namespace Produccion {
                 nro_hoja++;
             }
             if (nro_hoja >= pgSettings.PrinterSettings.FromPage && nro_hoja <= pgSettings.PrinterSettings.ToPage) {
-                int PosicionH = 80 - (int)(e.PageBounds.Left) + 1;
-                int PosicionV = 30 - (int)(e.PageBounds.Top) + 1;
-                int Ancho = (int)e.PageBounds.Right - (int)e.PageBounds.Left - 4;
-                int Alto = (int)e.PageBounds.Bottom;
+                int PosicionH = 80 - e.PageBounds.Left + 1;
+                int PosicionV = 30 - e.PageBounds.Top + 1;
+                int Ancho = e.PageBounds.Right - e.PageBounds.Left - 4;
+                int Alto = e.PageBounds.Bottom;
                 if (Ancho > 770) Ancho = 770;
                 altoLetra = (altoArial * (fuente10.Size)) + 2;
                 PosicionY = PosicionV;

@@ -139,14 +139,14 @@ namespace Produccion
             if (nro_hoja >= pgSettings.PrinterSettings.FromPage && nro_hoja <= pgSettings.PrinterSettings.ToPage)
             {
                 int PosicionHIzq, PosicionVSup, AnchoRectanguloCertificado, AltoRectanguloCertificado;
-                PosicionHIzq = 80 - (int)e.PageBounds.Left + 1;
-                PosicionVSup = 30 - (int)e.PageBounds.Top + 1;
-                AnchoRectanguloCertificado = (int)e.PageBounds.Right - (int)e.PageBounds.Left - 4;
+                PosicionHIzq = 80 - e.PageBounds.Left + 1;
+                PosicionVSup = 30 - e.PageBounds.Top + 1;
+                AnchoRectanguloCertificado = e.PageBounds.Right - e.PageBounds.Left - 4;
                 if (e.PageSettings.Landscape)
-                    AnchoRectanguloCertificado = (int)e.PageBounds.Bottom - 4;
-                AltoRectanguloCertificado = (int)e.PageBounds.Bottom;
+                    AnchoRectanguloCertificado = e.PageBounds.Bottom - 4;
+                AltoRectanguloCertificado = e.PageBounds.Bottom;
                 if (e.PageSettings.Landscape)
-                    AltoRectanguloCertificado = (int)e.PageBounds.Right - (int)e.PageBounds.Left;
+                    AltoRectanguloCertificado = e.PageBounds.Right - e.PageBounds.Left;
                 if (AnchoRectanguloCertificado > 770)
                     AnchoRectanguloCertificado = 770;
 
@@ -155,7 +155,7 @@ namespace Produccion
                 StringFormat formatoCentrado = new StringFormat();
                 formatoCentrado.Alignment = StringAlignment.Center;
 
-                altoLetra = (float)(altoArial * fuente10.Size + 2);
+                altoLetra = altoArial * fuente10.Size + 2;
 
                 PosicionY = PosicionVSup;
 

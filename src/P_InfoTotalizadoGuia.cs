@@ -170,7 +170,7 @@ namespace Produccion
                 Image img = Properties.Resources.Logo_TORVORIO_Alimentos_512_jpg;
                 alto_imagen = ancho_imagen / img.Height;
                 if (img.Width * alto_imagen > ancho_imagen) alto_imagen = ancho_imagen / img.Width;
-                e.Graphics.DrawImage(img, x, (int)PosicionY, (float)(img.Width * alto_imagen), (float)(img.Height * alto_imagen));
+                e.Graphics.DrawImage(img, x, (int)PosicionY, img.Width * alto_imagen, img.Height * alto_imagen);
 
                 PosicionY += altoLetra;
 
@@ -178,8 +178,8 @@ namespace Produccion
                 e.Graphics.DrawString("Totalizado de Guias de Despacho", fuente18B, Brushes.Black, Area1.Left + (Area1.Right - Area1.Left) / 2, PosicionY, format); PosicionY += (altoLetra * 2);
                 PosicionY += altoLetra;
 
-                e.Graphics.DrawString("Cliente: " + new S_Convertir().ToCapital(resumen[0].ToString()), fuente14B, lapiz, PosicionH1, PosicionY); PosicionY += (float)(altoArial * fuente14B.Size);
-                e.Graphics.DrawString("Guías de Despacho N°: " + new S_Convertir().ToCapital(resumen[1].ToString().Replace(",",", ")), fuente12B, lapiz, getRectangleF(PosicionH1, PosicionY, ((int)ancho - x), (altoArial * fuente12B.Size * 3) + 4)); PosicionY += (float)((altoArial * fuente12B.Size * 3) + 4);
+                e.Graphics.DrawString("Cliente: " + new S_Convertir().ToCapital(resumen[0].ToString()), fuente14B, lapiz, PosicionH1, PosicionY); PosicionY += altoArial * fuente14B.Size;
+                e.Graphics.DrawString("Guías de Despacho N°: " + new S_Convertir().ToCapital(resumen[1].ToString().Replace(",",", ")), fuente12B, lapiz, getRectangleF(PosicionH1, PosicionY, (ancho - x), (altoArial * fuente12B.Size * 3) + 4)); PosicionY += (altoArial * fuente12B.Size * 3) + 4;
 
 
                 int Producto = x;
@@ -235,7 +235,7 @@ namespace Produccion
                 e.Graphics.DrawString("Fecha del informe: " + DateTime.Now.ToString(), fuente8, lapiz, (float)PosicionH1, PosicionY);
                 e.Graphics.DrawString("Total kilos hoja | acumulado: " + new S_Convertir().ToMoneda(decimal.Round(totalKilos, 0, MidpointRounding.AwayFromZero).ToString())
                     + " | " + new S_Convertir().ToMoneda(decimal.Round(totalAcumulado, 0, MidpointRounding.AwayFromZero).ToString()), fuente12, lapiz, (float)Tamaño, PosicionY);
-                PosicionY += (float)(altoArial * fuente8.Size);
+                PosicionY += altoArial * fuente8.Size;
                 e.Graphics.DrawString("Página: " + nro_hoja.ToString(), fuente8, lapiz, (float)PosicionH1, PosicionY);
 
                 //Más páginas?

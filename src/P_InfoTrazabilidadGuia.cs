@@ -143,9 +143,9 @@ namespace Produccion
                 Image img = Properties.Resources.Logo_TORVORIO_Alimentos_512_jpg;
                 alto_imagen = ancho_imagen / img.Height;
                 if (img.Width * alto_imagen > ancho_imagen) alto_imagen = ancho_imagen / img.Width;
-                e.Graphics.DrawImage(img, x, (int)PosicionY, (float)(img.Width * alto_imagen), (float)(img.Height * alto_imagen));
+                e.Graphics.DrawImage(img, x, (int)PosicionY, img.Width * alto_imagen, img.Height * alto_imagen);
 
-                e.Graphics.DrawString("Detalle del Lote", fuente24B, Brushes.Black, getRectangleF(x, PosicionY, ancho - x, altoLetra * 1.5f), format); PosicionY += (float)(altoArial * fuente24B.Size);
+                e.Graphics.DrawString("Detalle del Lote", fuente24B, Brushes.Black, getRectangleF(x, PosicionY, ancho - x, altoLetra * 1.5f), format); PosicionY += altoArial * fuente24B.Size;
 
                 e.Graphics.DrawString("Código " + detalleGuia.Rows[nro_hoja - 1]["Código Ingreso"].ToString(), fuente18B, Brushes.Black, getRectangleF(x + 220, PosicionY, 500, altoLetra * 4), format); PosicionY += altoLetra * 4;
 

@@ -144,8 +144,8 @@ namespace Produccion
                 int HechoPorPosX = printBounds.HardMarginLeft;
                 int HechoPorPosY = printBounds.HardMarginTop;
 
-                HechoPorPosX = (Int32)(62 - printBounds.HardMarginLeft);
-                HechoPorPosY = (Int32)(30 - printBounds.HardMarginTop);
+                HechoPorPosX = 62 - printBounds.HardMarginLeft;
+                HechoPorPosY = 30 - printBounds.HardMarginTop;
                 HechoPorPosY += printBounds.HardMarginTop;
                 altoLetra = altoArial * fuente10.Size + 2;
                 PosicionY = HechoPorPosY;

@@ -24,7 +24,7 @@ namespace Produccion
         Font fuente9 = new Font("Microsoft Sans Serif", 9);
         float PosicionY;
         float altoLetra;
-        readonly float altoSansSerif = (float)1.509114;
+        readonly float altoSansSerif = 1.509114f;
         float ajusteVertical;
         //Variables Locales
         DataTable datos;

@@ -117,7 +117,7 @@ namespace Produccion {
             PosicionY += altoLetra;
 
             e.Graphics.DrawString("R.U.T.: " + new Util.S_Convertir().ToMoneda(datos.Rows[0]["Rut Empresa"].ToString()),
-                fuenteGrande, Brushes.Black, (recPos.Left + ((recPos.Right - recPos.Left) / 2)), (float)PosicionY, formato);
+                fuenteGrande, Brushes.Black, (recPos.Left + ((recPos.Right - recPos.Left) / 2)), PosicionY, formato);
             PosicionY += altoLetra;
             PosicionY += altoLetra;
 
@@ -127,18 +127,18 @@ namespace Produccion {
             PosicionY += altoLetra*2;
             PosicionY += altoLetra;
             e.Graphics.DrawString("Cód.: " + datos.Rows[0]["Código Nota"].ToString(),
-                fuenteGrande, Brushes.Black, (recPos.Left + ((recPos.Right - recPos.Left) / 2)), (float)PosicionY, formato);
+                fuenteGrande, Brushes.Black, (recPos.Left + ((recPos.Right - recPos.Left) / 2)), PosicionY, formato);
             PosicionY += altoLetra;
             PosicionY += altoLetra;
 
-            e.Graphics.DrawString(datos.Rows[0]["Razón Social Empresa"].ToString(), fuenteGrande, Brushes.Black, PosicionH + ((recPos.Left - PosicionH) / 2), (float)PosicionY, formato);
+            e.Graphics.DrawString(datos.Rows[0]["Razón Social Empresa"].ToString(), fuenteGrande, Brushes.Black, PosicionH + ((recPos.Left - PosicionH) / 2), PosicionY, formato);
             PosicionY += altoLetra;
 
             e.Graphics.DrawString("Giro: " + datos.Rows[0]["Giro Empresa"].ToString(),
-                fuenteChica, Brushes.Black, PosicionH + ((recPos.Left - PosicionH) / 2), (float)PosicionY, formato);
+                fuenteChica, Brushes.Black, PosicionH + ((recPos.Left - PosicionH) / 2), PosicionY, formato);
             PosicionY += altoLetra;
             e.Graphics.DrawString("Dirección: " + datos.Rows[0]["Dirección Empresa"].ToString(),
-                fuenteChica, Brushes.Black, PosicionH + ((recPos.Left - PosicionH) / 2), (float)PosicionY, formato);
+                fuenteChica, Brushes.Black, PosicionH + ((recPos.Left - PosicionH) / 2), PosicionY, formato);
             PosicionY += altoLetra;
             PosicionY += altoLetra;
             //Fin del encabezado
@@ -150,25 +150,25 @@ namespace Produccion {
             PosicionY += altoLetra;
 
             if (datos.Rows[0]["Fecha Nota"].ToString().Equals(""))
-                e.Graphics.DrawString("Fecha: " + DateTime.Now.ToLongDateString(), fuente, brocha, PosicionH + 5, (float)PosicionY);
+                e.Graphics.DrawString("Fecha: " + DateTime.Now.ToLongDateString(), fuente, brocha, PosicionH + 5, PosicionY);
             else
-                e.Graphics.DrawString("Fecha: " + DateTime.Parse(datos.Rows[0]["Fecha Nota"].ToString()).ToLongDateString(), fuente, brocha, PosicionH + 5, (float)PosicionY);
+                e.Graphics.DrawString("Fecha: " + DateTime.Parse(datos.Rows[0]["Fecha Nota"].ToString()).ToLongDateString(), fuente, brocha, PosicionH + 5, PosicionY);
 
             PosicionY += altoLetra;
             // FILA 1
             e.Graphics.DrawString("Señor(es): " + datos.Rows[0]["Razón Social Cliente"].ToString(),
                 fuente, brocha, getRectangleF(PosicionH + 5, PosicionY, 445, altoLetra));
-            e.Graphics.DrawString("Rut: " + datos.Rows[0]["Rut Cliente"].ToString(), fuente, brocha, PosicionH + 450, (float)PosicionY);
+            e.Graphics.DrawString("Rut: " + datos.Rows[0]["Rut Cliente"].ToString(), fuente, brocha, PosicionH + 450, PosicionY);
             PosicionY += altoLetra;
 
             // FILA 2
             e.Graphics.DrawString("Dirección: " + datos.Rows[0]["Dirección Cliente"].ToString(), fuente, brocha, getRectangleF(PosicionH + 5, PosicionY, 445, altoLetra));
-            e.Graphics.DrawString("Comuna: " + datos.Rows[0]["Comuna Cliente"].ToString(), fuente, brocha, PosicionH + 450, (float)PosicionY);
+            e.Graphics.DrawString("Comuna: " + datos.Rows[0]["Comuna Cliente"].ToString(), fuente, brocha, PosicionH + 450, PosicionY);
             PosicionY += altoLetra;
 
             // FILA 3
-            e.Graphics.DrawString("Giro: " + datos.Rows[0]["Giro Cliente"].ToString(), fuente, brocha, PosicionH + 5, (float)PosicionY);
-            e.Graphics.DrawString("Fono: " + datos.Rows[0]["Teléfono Cliente"].ToString(), fuente, brocha, PosicionH + 450, (float)PosicionY);
+            e.Graphics.DrawString("Giro: " + datos.Rows[0]["Giro Cliente"].ToString(), fuente, brocha, PosicionH + 5, PosicionY);
+            e.Graphics.DrawString("Fono: " + datos.Rows[0]["Teléfono Cliente"].ToString(), fuente, brocha, PosicionH + 450, PosicionY);
             PosicionY += altoLetra;
             //FIN DE LA INFORMACION DEL CLIENTE
 
@@ -179,8 +179,8 @@ namespace Produccion {
             }
             if (num.Length >= 2)
                 num = num.Remove(num.Length - 2, 2);
-            e.Graphics.DrawString("Documento N°: " + num, fuente, brocha, PosicionH + 5, (float)PosicionY);
-            e.Graphics.DrawString("De: ", fuente, brocha, PosicionH + 450, (float)PosicionY);
+            e.Graphics.DrawString("Documento N°: " + num, fuente, brocha, PosicionH + 5, PosicionY);
+            e.Graphics.DrawString("De: ", fuente, brocha, PosicionH + 450, PosicionY);
             PosicionY += altoLetra * 2;
             // CREACION DE COLUMNAS
             int PosCol1 = PosicionH,
@@ -191,13 +191,13 @@ namespace Produccion {
             Rectangle recDetalleDocumento = new Rectangle(PosicionH, (int)PosicionY, AnchoUtil - PosicionH, (int)(altoLetra * 31));
             e.Graphics.DrawRectangle(Pens.Black, recDetalleDocumento);
             PosicionY = recDetalleDocumento.Top;
-            e.Graphics.DrawString("CANTIDAD", fuente, brocha, PosCol1 + ((PosCol2 - PosCol1) / 2), (float)PosicionY, formato);
-            e.Graphics.DrawString("DETALLE", fuente, brocha, PosCol2 + ((PosCol3 - PosCol2) / 2), (float)PosicionY, formato);
-            e.Graphics.DrawString("P. UNITARIO", fuenteChica, brocha, PosCol3 + ((PosCol4 - PosCol3) / 2), (float)PosicionY, formato);
-            e.Graphics.DrawString("TOTAL", fuente, brocha, PosCol4 + ((recDetalleDocumento.Right - PosCol4) / 2), (float)PosicionY, formato);
+            e.Graphics.DrawString("CANTIDAD", fuente, brocha, PosCol1 + ((PosCol2 - PosCol1) / 2), PosicionY, formato);
+            e.Graphics.DrawString("DETALLE", fuente, brocha, PosCol2 + ((PosCol3 - PosCol2) / 2), PosicionY, formato);
+            e.Graphics.DrawString("P. UNITARIO", fuenteChica, brocha, PosCol3 + ((PosCol4 - PosCol3) / 2), PosicionY, formato);
+            e.Graphics.DrawString("TOTAL", fuente, brocha, PosCol4 + ((recDetalleDocumento.Right - PosCol4) / 2), PosicionY, formato);
             PosicionY += altoLetra;
 
-            e.Graphics.DrawLine(Pens.Black, new PointF(recDetalleDocumento.Left, (float)PosicionY), new PointF(recDetalleDocumento.Right, (float)PosicionY));
+            e.Graphics.DrawLine(Pens.Black, new PointF(recDetalleDocumento.Left, PosicionY), new PointF(recDetalleDocumento.Right, PosicionY));
 
             e.Graphics.DrawLine(Pens.Black, new PointF(PosCol1, recDetalleDocumento.Top), new PointF(PosCol1, recDetalleDocumento.Bottom));
             e.Graphics.DrawLine(Pens.Black, new PointF(PosCol2, recDetalleDocumento.Top), new PointF(PosCol2, recDetalleDocumento.Bottom));
@@ -207,12 +207,12 @@ namespace Produccion {
             int cont2 = 0;
             while (cont2 < 30 && i < cantidad_registros) {
                 e.Graphics.DrawString(datos.Rows[i]["Cantidad"].ToString(), fuenteChica, brocha, PosCol1 + ((PosCol2 - PosCol1) / 2),
-                    (float)PosicionY, formato);
-                e.Graphics.DrawString(datos.Rows[i]["Descripción"].ToString(), fuenteChica, brocha, PosCol2, (float)PosicionY);
+                    PosicionY, formato);
+                e.Graphics.DrawString(datos.Rows[i]["Descripción"].ToString(), fuenteChica, brocha, PosCol2, PosicionY);
                 e.Graphics.DrawString(new Util.S_Convertir().ToMoneda(decimal.Round(decimal.Parse(datos.Rows[i]["Precio Unitario"].ToString()), 2).ToString()),
-                    fuenteChica, brocha, PosCol3 + ((PosCol4 - PosCol3) / 2), (float)PosicionY, formato);
+                    fuenteChica, brocha, PosCol3 + ((PosCol4 - PosCol3) / 2), PosicionY, formato);
                 e.Graphics.DrawString(new Util.S_Convertir().ToMoneda(datos.Rows[i]["Total Unitario"].ToString()),
-                    fuenteChica, brocha, PosCol4 + ((recDetalleDocumento.Right - PosCol4) / 2), (float)PosicionY, formato);
+                    fuenteChica, brocha, PosCol4 + ((recDetalleDocumento.Right - PosCol4) / 2), PosicionY, formato);
 
                 i++;
                 cont2++;
@@ -228,18 +228,18 @@ namespace Produccion {
             Rectangle recTotales = new Rectangle(PosCol3, (int)PosicionY, AnchoUtil - PosCol3, (int)altoLetra * 7);
             e.Graphics.DrawRectangle(Pens.Black, recTotales);
             PosicionY += altoLetra;
-            e.Graphics.DrawString("TOTAL NETO", fuente, brocha, PosCol3, (float)PosicionY);
-            e.Graphics.DrawString(new Util.S_Convertir().ToMoneda(datos.Rows[0]["Neto"].ToString()), fuente, brocha, PosCol4 + ((recDetalleDocumento.Right - PosCol4) / 2), (float)PosicionY, formato);
+            e.Graphics.DrawString("TOTAL NETO", fuente, brocha, PosCol3, PosicionY);
+            e.Graphics.DrawString(new Util.S_Convertir().ToMoneda(datos.Rows[0]["Neto"].ToString()), fuente, brocha, PosCol4 + ((recDetalleDocumento.Right - PosCol4) / 2), PosicionY, formato);
             PosicionY += altoLetra * 2;
 
-            e.Graphics.DrawString("I.V.A.", fuente, brocha, PosCol3, (float)PosicionY);
-            e.Graphics.DrawString(new Util.S_Convertir().ToMoneda(datos.Rows[0]["Iva"].ToString()), fuente, brocha, PosCol4 + ((recDetalleDocumento.Right - PosCol4) / 2), (float)PosicionY, formato);
+            e.Graphics.DrawString("I.V.A.", fuente, brocha, PosCol3, PosicionY);
+            e.Graphics.DrawString(new Util.S_Convertir().ToMoneda(datos.Rows[0]["Iva"].ToString()), fuente, brocha, PosCol4 + ((recDetalleDocumento.Right - PosCol4) / 2), PosicionY, formato);
             PosicionY += altoLetra * 2;
 
-            e.Graphics.DrawString("TOTAL", fuente, brocha, PosCol3, (float)PosicionY);
-            e.Graphics.DrawString(new Util.S_Convertir().ToMoneda(datos.Rows[0]["Total"].ToString()), fuente, brocha, PosCol4 + ((recDetalleDocumento.Right - PosCol4) / 2), (float)PosicionY, formato);
+            e.Graphics.DrawString("TOTAL", fuente, brocha, PosCol3, PosicionY);
+            e.Graphics.DrawString(new Util.S_Convertir().ToMoneda(datos.Rows[0]["Total"].ToString()), fuente, brocha, PosCol4 + ((recDetalleDocumento.Right - PosCol4) / 2), PosicionY, formato);
 
-            if (nro_hoja < (float)((float)cantidad_registros / (float)30)) {
+            if (nro_hoja < (float)cantidad_registros / 30) {
                 e.HasMorePages = true;
                 nro_hoja++;
             } else

@@ -22,7 +22,7 @@ namespace Produccion
         Font fuente9 = new Font("Arial", 9);
         float PosicionY;
         float altoLetra;
-        readonly float altoSansSerif = (float)1.509114;
+        readonly float altoSansSerif = 1.509114f;
         //Variables Locales
         DataTable datos;
         int cantidad_registros;

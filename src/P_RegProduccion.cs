@@ -112,8 +112,8 @@ namespace Produccion
                 int HechoPorPosY = printBounds.HardMarginTop;
 
                 int ColumnaDerechaX = HechoPorPosX + 1170;
-                HechoPorPosX = (Int32)(62 - printBounds.HardMarginLeft);
-                HechoPorPosY = (Int32)(30 - printBounds.HardMarginTop);
+                HechoPorPosX = 62 - printBounds.HardMarginLeft;
+                HechoPorPosY = 30 - printBounds.HardMarginTop;
                 HechoPorPosY += printBounds.HardMarginTop;
                 altoLetra = altoArial * fuente14B.Size + 2;
                 PosicionY = HechoPorPosY;
