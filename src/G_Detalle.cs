@@ -68,7 +68,7 @@ namespace Produccion
             pestanas.TabPages.Add(pagina);
             return () =>
             {
-                IntPtr h = dgv.Handle;
+                _ = dgv.Handle;
                 foreach (DataGridViewColumn c in columnas.OrderBy(c => c.DisplayIndex))
                     if (dgv.Columns.Contains(c.Name) && dgv.Columns[c.Name] != c)
                     {

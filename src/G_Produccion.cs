@@ -37,9 +37,8 @@ namespace Produccion
                     c.ValueMember = "Código Equipo";
                 }
                 // Mono: la celda combo no muestra la descripción del equipo ni convierte el equipo elegido a su código
-                foreach (DataGridView g in new[] { dataGridView_produccion, dataGridView_produccionUnidades })
+                foreach (DataGridView grilla in new[] { dataGridView_produccion, dataGridView_produccionUnidades })
                 {
-                    DataGridView grilla = g;
                     grilla.CellFormatting += (s, e) =>
                     {
                         DataRow eq = e.ColumnIndex >= 0 && grilla.Columns[e.ColumnIndex] is DataGridViewComboBoxColumn && !(e.Value is string) ? equipo(e.Value) : null;
@@ -155,7 +154,7 @@ namespace Produccion
 
         private static void crearVentanas(Control c)
         {
-            if (c is DataGridView) { IntPtr h = c.Handle; }
+            if (c is DataGridView) { _ = c.Handle; }
             foreach (Control hijo in c.Controls) crearVentanas(hijo);
         }
 

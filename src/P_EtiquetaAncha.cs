@@ -252,8 +252,7 @@ namespace Produccion
 
         private RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
         {
-            RectangleF rect = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return rect;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
 
     }

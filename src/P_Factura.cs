@@ -272,8 +272,7 @@ namespace Produccion
 
         private RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
         {
-            RectangleF rectangleF = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return rectangleF;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
 
     }

@@ -218,8 +218,7 @@ namespace Produccion
 
         private RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
         {
-            RectangleF rectangleF = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return rectangleF;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
     }
 }

@@ -375,8 +375,7 @@ namespace Produccion
 
         RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
         {
-            RectangleF r = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return r;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
     }
 }

@@ -265,8 +265,7 @@ namespace Produccion
 
         private RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
         {
-            RectangleF tempRectangleF = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return tempRectangleF;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
 
     }

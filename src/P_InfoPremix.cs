@@ -251,8 +251,7 @@ namespace Produccion
 
         private RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
         {
-            System.Drawing.RectangleF rec = new System.Drawing.RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return rec;
+            return new System.Drawing.RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
 
         #endregion

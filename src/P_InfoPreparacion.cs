@@ -357,8 +357,7 @@ namespace Produccion {
         }
 
         private RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto) {
-            RectangleF rectangle1 = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return rectangle1;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
 
         internal DataTable getDTProductos() {

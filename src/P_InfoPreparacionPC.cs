@@ -289,8 +289,7 @@ namespace Produccion
         }
         RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
         {
-            RectangleF ret = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return ret;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
     }
 }

@@ -373,8 +373,7 @@ namespace Produccion
 
         private RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
         {
-            RectangleF rectangulo = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return rectangulo;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
 
         

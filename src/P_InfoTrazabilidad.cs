@@ -580,8 +580,7 @@ namespace Produccion
         }
         private RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
         {
-            RectangleF rec = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return rec;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
     }
 }

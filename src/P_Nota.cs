@@ -254,8 +254,7 @@ namespace Produccion
         }
         RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
         {
-            RectangleF rectangulo = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return rectangulo;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
         #endregion
     }

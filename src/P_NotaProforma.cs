@@ -247,8 +247,7 @@ namespace Produccion {
         }
 
         private RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto) {
-            RectangleF recPos = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return recPos;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
     }
 }

@@ -259,8 +259,7 @@ namespace Produccion
 
         private RectangleF getRectangleF(float PosicionH, float PosicionV, float Ancho, float Alto)
         {
-            RectangleF temporal = new RectangleF(PosicionH, PosicionV, Ancho, Alto);
-            return temporal;
+            return new RectangleF(PosicionH, PosicionV, Ancho, Alto);
         }
     }
 }

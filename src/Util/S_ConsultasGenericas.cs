@@ -27,8 +27,7 @@ namespace Util
         public List<string> Consultas_1_Dimension(SqlCommand cmd, string columna)
         {
             List<string> lista = new List<string>();
-            DataTable dt = ConsultaBD.GetTabla(cmd);
-            foreach (DataRow dr in dt.Rows)
+            foreach (DataRow dr in ConsultaBD.GetTabla(cmd).Rows)
                 lista.Add(string.IsNullOrEmpty(columna) ? dr[0].ToString() : dr[columna].ToString());
             return lista;
         }
