@@ -88,7 +88,7 @@ namespace Produccion.Tests
             Assert.Equal("Calle Uno 1", C<ComboBox>(f, "comboBox_direccion").Text);
             C<Button>(f, "button_atras").PerformClick();
             Assert.Equal(0, C<TabControl>(f, "tabControl1").SelectedIndex);
-            C<ComboBox>(f, "comboBox_tipoDTREF").SelectedValue = 52;
+            C<ComboBox>(f, "comboBox_tipoDTREF").SelectedValue = (int)dte.Tipos.TipoDT.GuíaDeDespachoElectrónica;
             C<TextBox>(f, "textBox_folioREF").Text = "777";
             C<Button>(f, "button_agregarDocREF").PerformClick();
             DataGridView refs = C<DataGridView>(f, "dataGridView_referencias");
@@ -153,7 +153,7 @@ namespace Produccion.Tests
             C<DataGridView>(f, "dataGridView_detalleNota").Rows.Add(60);
             Assert.Contains(Ventanas.Cerrando(() => C<Button>(f, "button_valorizar").PerformClick()), t => t.Contains("no debe tener más de 60 ítems"));
             C<Button>(f, "button_atras").PerformClick();
-            C<ComboBox>(f, "comboBox_tipoDTREF").SelectedValue = 33;
+            C<ComboBox>(f, "comboBox_tipoDTREF").SelectedValue = (int)dte.Tipos.TipoDT.FacturaElectrónica;
             for (int i = 0; i < 40; i++) C<Button>(f, "button_agregarDocREF").PerformClick();
             Assert.Contains(Ventanas.Cerrando(() => Agregar(f, "90002")), t => t.Contains("más de 40 documentos"));
             Assert.DoesNotContain(C<DataGridView>(f, "dataGridView_referencias").Rows.Cast<DataGridViewRow>(), r => r.Cells["DGVNumeroDocumento"].Value.ToString() == "90002");
