@@ -232,7 +232,7 @@ namespace Produccion
                     !DateTime.TryParse(row.Cells["DGVFechaConsumoPedido"].Value?.ToString(), out fCons))
                     continue;
 
-                // Regla 3: Producción ≤ Despacho ≤ Consumo
+                // Producción ≤ Despacho ≤ Consumo
                 if (fProd > fDesp)
                     {
                     row.DefaultCellStyle.BackColor = System.Drawing.Color.LightCoral;
@@ -249,7 +249,7 @@ namespace Produccion
                 // Días disponibles prod→desp
                 decimal diasDisponibles = (decimal)(fDesp - fProd).TotalDays;
 
-                // Regla 1: Picking mínimo
+                // Picking mínimo
                 string conservacion = row.Cells["DGVConservacion"]?.Value?.ToString() ?? "";
                 decimal diaPicking = conservacion.IndexOf("Congelado", StringComparison.OrdinalIgnoreCase) >= 0
                     ? diaPickingCongelado
@@ -272,7 +272,7 @@ namespace Produccion
 
                 DateTime fechaVencimiento = fProd.AddDays(vidaUtilDias);
 
-                // Regla 2: Fecha vencimiento vs margen del punto de consumo
+                // Fecha vencimiento vs margen del punto de consumo
                 if (margenDiasConsumo.HasValue)
                     {
                     DateTime fechaMinGracia = fCons.AddDays(margenDiasConsumo.Value);

@@ -69,7 +69,7 @@ namespace Util
         }
 
         /// <summary>
-        /// Busca en la vista las filas donde la columna indicada (o cualquiera de sus columnas con "Cualquiera") contiene el valor.
+        /// Busca en la vista las filas cuya columna indicada cumple like con el valor (igualdad si no trae comodines) o, con "Cualquiera", las que contienen el valor en alguna de sus columnas.
         /// </summary>
         /// <param name="columna">"Cualquiera" o el nombre de la columna (o expresión entre corchetes) a comparar con like</param>
         /// <param name="vigente">columna de vigencia que debe ser 1; vacío para no filtrar</param>

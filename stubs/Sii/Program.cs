@@ -3,7 +3,7 @@
 //   with XML-DSig), the upload of an EnvioDTE (cgi_dte/UPL/DTEUpload, multipart, cookie TOKEN: checks the token and the EnvioDTE's
 //   signature, keeps the file and answers RECEPCIONDTE with STATUS and a TRACKID it assigns) and the status query
 //   (DTEWS/QueryEstUp.jws getEstUp: each DTE's signature and its stamp, the TED, checked against the CAF's public key).
-// - SMTP (--smtp, 14325): accepts every message and writes it to <dir>/correo/N.eml.
+// - SMTP (--smtp, 14325): accepts every message and writes it to <dir>/correo/<date and time>.eml.
 // Received sends go to <dir>/recibidos/TRACKID.xml. dotnet stubs/Sii/bin/Debug/net10.0/Sii.dll [--port N] [--smtp N] [--dir folder]
 using System.Collections.Concurrent;
 using System.Net;

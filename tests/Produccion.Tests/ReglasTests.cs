@@ -10,7 +10,7 @@ namespace Produccion.Tests
     /// <summary>Rules the planning and labelling jobs rest on, with no database.</summary>
     public class ReglasTests
     {
-        /// <summary>A week's production as the getProduccion read hands it (the columns the planning reads).</summary>
+        /// <summary>A week's production as BD_Producccion.getProducccion returns it (the columns the planning reads).</summary>
         static DataTable Semana()
         {
             DataTable dt = new DataTable();

@@ -1,6 +1,6 @@
 -- Stand-in for the SQL Server objects of the electronic documents (DTE): the companies' digital certificates, the SII's folio
 -- authorisations (CAF), the sends to the SII and the mail settings, as BD_Certificado, BD_Autorizacion and BD_EnvioDTE read them.
--- The certificate and CAF rows are made for each run by stubs/Sii/crear_certificados.sh (never committed).
+-- The certificate and CAF rows are made for each run by stubs/Sii/crear_certificados.sh (not kept in the repository).
 
 CREATE TABLE certificado (cod_certificado INT PRIMARY KEY, nombre NVARCHAR(100), rut_certificado NVARCHAR(12), certificado VARBINARY(MAX),
  contrasena NVARCHAR(200), huella_digital NVARCHAR(40), valido_desde DATETIME, valido_hasta DATETIME, vigente BIT);
