@@ -503,6 +503,7 @@ namespace Produccion
                 .Where(r => r.RowState != DataRowState.Deleted && r[colEquipo] != DBNull.Value && !string.IsNullOrWhiteSpace(r[colEquipo].ToString()))
                 .GroupBy(r => r[colEquipo].ToString());
 
+            System.Globalization.CultureInfo esClCulture = new System.Globalization.CultureInfo("es-CL");
             foreach (var g in grouping)
             {
                 DataRow row = pivot.NewRow();
@@ -529,7 +530,7 @@ namespace Produccion
                                 decimal.TryParse(dataRow[colBatch].ToString(), out valorCalculo);
                         }
 
-                        string diaSemana = new System.Globalization.CultureInfo("es-CL").DateTimeFormat.GetDayName(fecha.DayOfWeek);
+                        string diaSemana = esClCulture.DateTimeFormat.GetDayName(fecha.DayOfWeek);
                         diaSemana = Util.Utilidades.ConvertirACapital(diaSemana);
 
                         if (pivot.Columns.Contains(diaSemana))
