@@ -309,10 +309,8 @@ namespace Produccion
                     kilosTotal += decimal.Parse(dr["Cantidad"].ToString());
                 }
                 foreach (DataGridViewColumn item in dataGridView_recetaCalculada.Columns) item.SortMode = DataGridViewColumnSortMode.NotSortable;
-                decimal kilosMerma = 0;
-                if (!productoTerminado.Rows[0]["Merma"].ToString().Equals("")) kilosMerma = decimal.Parse(productoTerminado.Rows[0]["Merma"].ToString());
                 foreach (DataGridViewRow dgvr in dataGridView_recetaCalculada.Rows) {
-                    decimal cantidadCalculada = ((decimal.Parse(dgvr.Cells["DGVCPCantidadBase"].Value.ToString()) / kilosTotal) * decimal.Parse(textBox_kilosReceta.Text)) / (1 - kilosMerma);
+                    decimal cantidadCalculada = (decimal.Parse(dgvr.Cells["DGVCPCantidadBase"].Value.ToString()) / kilosTotal) * decimal.Parse(textBox_kilosReceta.Text);
                     if (comboBox_selMedida.Text.Equals("Kg y Lt")) dgvr.Cells["DGVCPCantidad"].Value = decimal.Round(cantidadCalculada,2);
                     else dgvr.Cells["DGVCPCantidad"].Value = decimal.Round(cantidadCalculada * 1000,0);
                 }

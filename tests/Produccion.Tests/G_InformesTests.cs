@@ -52,15 +52,27 @@ namespace Produccion.Tests
             using (G_Informes f = Abrir(Lunes, 0))
             {
                 Clic(f, "button_continuarIP");
-                C<TextBox>(f, "textBox_kilosReceta").Text = "50";
-                Clic(f, "button_calcularReceta");
+                // Los kilos de la calculadora: 19 bolsas de 1 Kg con merma de 5% son 20 kilos a producir, y la receta suma esos 20
+                Timer calculadora = new Timer { Interval = 50 };
+                calculadora.Tick += (s, e) =>
+                {
+                    G_Calculadora c = Application.OpenForms.OfType<G_Calculadora>().FirstOrDefault();
+                    if (c == null) return;
+                    calculadora.Stop();
+                    c.Controls.OfType<DataGridView>().Single().Rows[0].Cells["DGVUnidades"].Value = "19";
+                    c.AcceptButton.PerformClick();
+                };
+                calculadora.Start();
+                typeof(G_Informes).GetMethod("textBox_kilosReceta_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
+                calculadora.Dispose();
+                Assert.Equal(20m, decimal.Parse(C<TextBox>(f, "textBox_kilosReceta").Text));
                 DataGridView calculada = C<DataGridView>(f, "dataGridView_recetaCalculada");
-                Assert.Equal(52.64m, calculada.Rows.Cast<DataGridViewRow>().Sum(r => (decimal)r.Cells["DGVCPCantidad"].Value));
+                Assert.Equal(20m, calculada.Rows.Cast<DataGridViewRow>().Sum(r => (decimal)r.Cells["DGVCPCantidad"].Value));
                 C<ComboBox>(f, "comboBox_equipoAgregaPreparacion").Text = "Marmita Informes";
                 C<DateTimePicker>(f, "dateTimePicker_fechaProduccion").Value = Lunes.AddDays(3);
                 Assert.Contains("Producción guardada con éxito", Assert.Single(Ventanas.Cerrando(() => Clic(f, "button_imprimirRecetaCalculada"))));
                 DataGridViewRow extra = Assert.Single(C<DataGridView>(f, "dataGridView_resumen").Rows.Cast<DataGridViewRow>());
-                Assert.Equal(50m, extra.Cells["Kilos a producir"].Value);
+                Assert.Equal(20m, extra.Cells["Kilos a producir"].Value);
                 Assert.Equal(true, extra.Cells["Extra"].Value);
             }
         }
