@@ -573,10 +573,10 @@ namespace Obj_Produccion
                     _RutCompletoProveedor = DBNull.Value;
                 else
                 {
+                    value = value.ToString().Trim().Replace(".", "").Replace(",", "").Replace("/", "").Replace("_", "");
+
                     if (value.ToString().Length > maxCaracteres)
                         throw new Exception("El rut completo del proveedor no puede tener más de " + maxCaracteres.ToString() + " carácteres");
-
-                    value = value.ToString().Trim().Replace(".", "").Replace(",", "").Replace("/", "").Replace("_", "");
 
                     _RutCompletoProveedor = value;
 

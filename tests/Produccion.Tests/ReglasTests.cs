@@ -54,7 +54,7 @@ namespace Produccion.Tests
         [Fact]
         public void RotulacionAceptaRutValidoYRechazaDigitoErroneo()
         {
-            new Obj_Rotulacion { RutCompletoProveedor = "76086428-5" }.validaRut();
+            new Obj_Rotulacion { RutCompletoProveedor = "76.086.428-5" }.validaRut();
             Exception e = Assert.ThrowsAny<Exception>(() => new Obj_Rotulacion { RutCompletoProveedor = "76086428-4" }.validaRut());
             Assert.Equal("El rut del proveedor es incorrecto", e.Message);
         }
