@@ -32,7 +32,7 @@ namespace Produccion
     {
       printDoc.PrintPage += new PrintPageEventHandler(printDoc_PrintPage);
       printDoc.BeginPrint += new PrintEventHandler(printDoc_BeginPrint);
-      maxProductosHoja = 30;
+      maxProductosHoja = 17; // las filas que caben en una hoja carta horizontal
       papel = new PaperSize("Carta", 850, 1100);
       pgSettings.PaperSize = papel;
       pgSettings.Landscape = true;

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Drawing.Printing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -155,6 +156,16 @@ namespace Produccion.Tests
                 C<TabControl>(f, "tabControl2").SelectedIndex = i;
                 Assert.Contains(Ventanas.Cerrando(() => Boton(f, i == 3 ? "imprimirPlanificacion" : "imprimirPlanificacionUn")), t => t.Contains("Page"));
             }
+            // Una hoja carta horizontal lleva las filas que caben en ella: 18 filas van en dos hojas
+            DataTable plan = ((DataTable)G(f, "planificacionSemanal").DataSource).Copy();
+            for (int i = 1; i < 18; i++) plan.ImportRow(plan.Rows[0]);
+            P_InfoPlanificacion informe = new P_InfoPlanificacion();
+            Ventanas.Cerrando(() => informe.Preliminar(plan, "Marmita", "Ver por batch", f));
+            PrintDocument hojas = (PrintDocument)typeof(P_InfoPlanificacion).GetField("printDoc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(informe);
+            PreviewPrintController vista = new PreviewPrintController();
+            hojas.PrintController = vista;
+            hojas.Print();
+            Assert.Equal(2, vista.GetPreviewPageInfo().Length);
             f.Dispose();
         }
 
