@@ -38,6 +38,7 @@ namespace Produccion
         int nro_producto;
         int nro_hoja;
         int cantIngredientesActual;
+        bool saltandoHoja;
 
         public P_InfoPreparacion2()
         {
@@ -133,9 +134,17 @@ namespace Produccion
         //Evento que dibuja la página
         private void printDoc_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
         {
-            while (nro_hoja < this.pgSettings.PrinterSettings.FromPage) nro_hoja++;
+            //Las hojas anteriores a la primera pedida se dibujan en una imagen que no se imprime, para pasar sus productos
+            while (nro_hoja < this.pgSettings.PrinterSettings.FromPage && !saltandoHoja && productos.Rows.Count > nro_producto)
+                using (Bitmap hoja = new Bitmap(1, 1))
+                using (Graphics g = Graphics.FromImage(hoja))
+                {
+                    saltandoHoja = true;
+                    printDoc_PrintPage(sender, new PrintPageEventArgs(g, e.MarginBounds, e.PageBounds, e.PageSettings));
+                    saltandoHoja = false;
+                }
 
-            if (nro_hoja >= this.pgSettings.PrinterSettings.FromPage & nro_hoja <= this.pgSettings.PrinterSettings.ToPage)
+            if ((saltandoHoja || nro_hoja >= this.pgSettings.PrinterSettings.FromPage) & nro_hoja <= this.pgSettings.PrinterSettings.ToPage)
             {
                 S_PrinterBounds printerBounds = new S_PrinterBounds(e);
                 int hardMarginLeft = printerBounds.HardMarginLeft;
