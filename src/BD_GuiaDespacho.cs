@@ -10,19 +10,23 @@ namespace Produccion
     class BD_GuiaDespacho
     {
         internal string setGuiaDespacho(Obj_GuiaDespacho g, Obj_Cliente cl, Obj_PuntoConsumo pc, Obj_Pedido pe, Obj_PackingList pl,
-            Listados.Opciones contexto)
+            Listados.Opciones contexto, SqlTransaction transaccionExterna = null)
 
         {
             SqlCommand comm = null;
             SqlConnection conn = null;
-            SqlTransaction trans = null;
+            SqlTransaction trans = transaccionExterna;
             SqlDataReader dr = null;
             try
             {
-
-                conn = S_ConexionBD.getConexion();
-                conn.Open();
-                trans = conn.BeginTransaction();
+                //Con una transacción externa, la guía se guarda en ella y quien la abrió la confirma y cierra
+                if (trans == null)
+                {
+                    conn = S_ConexionBD.getConexion();
+                    conn.Open();
+                    trans = conn.BeginTransaction();
+                }
+                else conn = trans.Connection;
 
                 comm = new SqlCommand();
                 comm.Connection = conn;
@@ -126,7 +130,7 @@ namespace Produccion
                         }
                 }
 
-                trans.Commit();
+                if (transaccionExterna == null) trans.Commit();
             }
 
 
@@ -148,7 +152,7 @@ namespace Produccion
             }
             finally
             {
-                if (conn != null) conn.Close();
+                if (conn != null && transaccionExterna == null) conn.Close();
             }
             return g.CodGuia.ToString();
         }//setGuiaDespacho
@@ -234,13 +238,12 @@ namespace Produccion
             SqlTransaction trans = null;
             try
             {
-                setGuiaDespacho(g, new Obj_Cliente(), new Obj_PuntoConsumo(), new Obj_Pedido(), new Obj_PackingList(),
-                    Listados.Opciones.modisinchoferetc);
-
-
                 conn = S_ConexionBD.getConexion();
                 conn.Open();
                 trans = conn.BeginTransaction();
+
+                setGuiaDespacho(g, new Obj_Cliente(), new Obj_PuntoConsumo(), new Obj_Pedido(), new Obj_PackingList(),
+                    Listados.Opciones.modisinchoferetc, trans);
 
                 comm = new SqlCommand();
                 comm.Connection = conn;
