@@ -593,7 +593,8 @@ namespace Produccion
                 long codDespacho = (de.CodDespacho != null && de.CodDespacho != DBNull.Value) ? Convert.ToInt64(de.CodDespacho) : 0;
                 string fechaFmt = Convert.ToDateTime(de.FechaDespacho).ToString("dd-MM-yyyy");
 
-                string condAsignadoOtrosPL = " and [Código Packing List] IN (SELECT pl.COD_PACKING_LIST FROM PACKING_LIST pl WITH (NOLOCK) INNER JOIN DESPACHO d WITH (NOLOCK) ON pl.COD_DESPACHO = d.COD_DESPACHO WHERE pl.VIGENTE = 1  " + (codDespacho > 0 ? $"AND d.COD_DESPACHO = {codDespacho} " : "") + ")";
+                // Lo ya asignado a los pedidos seleccionados: sus packing list y los consolidados, como en CargarProductosNoIncluidos
+                string condAsignadoOtrosPL = " and [Código Packing List] IN (SELECT pl.COD_PACKING_LIST FROM PACKING_LIST pl WITH (NOLOCK) INNER JOIN DESPACHO d WITH (NOLOCK) ON pl.COD_DESPACHO = d.COD_DESPACHO WHERE pl.VIGENTE = 1  " + (codDespacho > 0 ? $"AND d.COD_DESPACHO = {codDespacho} " : "") + $"AND (pl.COD_PEDIDO IN ({precarga}) OR pl.COD_PEDIDO IS NULL))";
                 DataTable dtDetallesOtros = new BD_Despacho().GetDetallePackingList(string.Empty, "Ninguna", condAsignadoOtrosPL, false);
 
                 Dictionary<long, decimal> asignadoPorProductoTotal = new Dictionary<long, decimal>();
